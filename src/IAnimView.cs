@@ -1,0 +1,7 @@
+/// <summary>
+/// Play is the only entry point for the view.
+/// </summary>
+public interface IAnimView
+{
+    void Play();
+}

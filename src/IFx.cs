@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public interface IFx
+{
+    /// <summary>
+    /// The target Transform is where the effect plays.
+    /// </summary>
+    void Play(Transform target);
+}

@@ -1,0 +1,7 @@
+public interface IInteractable
+{
+    /// <summary>
+    /// One settable property both reads and toggles interactivity.
+    /// </summary>
+    bool Interactable { get; set; }
+}

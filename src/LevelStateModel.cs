@@ -1,0 +1,7 @@
+/// <summary>
+/// Gold granted as the level reward.
+/// </summary>
+public class LevelStateModel
+{
+    public int rewardGold;
+}
