@@ -3,15 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-/// <summary>
-/// A step that starts with Play and is polled with Update until it returns true.
-/// </summary>
-public interface IAction
-{
-    void Play();
-    bool Update(float dt);
-}
-
 public class ActionCall : IAction
 {
     public delegate void Call();

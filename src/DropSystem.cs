@@ -74,9 +74,9 @@ public class DropSystem
                 if (UnityEngine.Random.Range(0f, 1f) <= cvars.dropChanceEachPeriod)
                 {
                     ItemID itemID = _rates.GetRandomItem(_biomeID);
-                    // Only a real item counts toward the cap; a NONE roll uses up the period
+                    // Only a real item counts toward the cap; a None roll uses up the period
                     // without a drop.
-                    if (itemID != ItemID.NONE)
+                    if (itemID != ItemID.None)
                     {
                         dropCount++;
                         _handler?.DropItem(itemID, _dropLifeTime);

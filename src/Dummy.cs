@@ -1,4 +1,5 @@
 using TORVAVIO;
+using SimpleTween.Private;
 using UnityEngine;
 
 public class Dummy : MonoBehaviour {

@@ -1,4 +1,5 @@
 using TORVAVIO;
+using SimpleTween.Private;
 using I2.Loc;
 using SimpleTween;
 using System.Collections.Generic;
@@ -222,7 +223,7 @@ public class GameStateLevel : GameState, IGridSelectorHandler, IInventoryViewDat
     MonsterBoxView      _monsterBox;
 
     ItemDB              _itemDB;
-    InventoryList       _inventory = new InventoryList();
+    InventoryList       _inventory = new InventoryList(0);
 
     bool                _isMonsterFrozen;
     ItemID              _itemInUse = ItemID.None;

@@ -246,7 +246,7 @@ public class GameStateMap : GameState
             if (!questModel.hasFailed)
             {
                 ItemID reward = questModel.currentQuest.rewardItem;
-                if (reward != ItemID.NONE)
+                if (reward != ItemID.None)
                 {
                     _game.save.AddReward(reward);
                 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using TORVAVIO;
+using SimpleTween.Private;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using TORVAVIO;
-using TORVAVIO.Anim;
 using UnityEngine.UI;
 using TMPro;
 

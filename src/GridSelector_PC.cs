@@ -1,5 +1,4 @@
 using TORVAVIO;
-using TORVAVIO.UI;
 using UnityEngine;
 using UnityEngine.UI;
 

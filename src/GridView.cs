@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using TORVAVIO;
-using TORVAVIO.Localization;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -306,7 +305,7 @@ public class GridView : View, IGridView
         for (int y = 0; y < nVerticalCell; y++)
         {
             var cell = _cells[index, y];
-            if (cell.Status == CellStatus.Hidden)
+            if (cell.Status == CellStatus.Blank)
             {
                 cell.Reveal(CellStatus.Crossed);
             }
@@ -318,7 +317,7 @@ public class GridView : View, IGridView
         for (int x = 0; x < nHorizontalCell; x++)
         {
             var cell = _cells[x, index];
-            if (cell.Status == CellStatus.Hidden)
+            if (cell.Status == CellStatus.Blank)
             {
                 cell.Reveal(CellStatus.Crossed);
             }

@@ -2,14 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using TORVAVIO;
 
-public interface ILoader<type> where type : class
-{
-	void Load(string path);
-	void Unload(string path);
-	bool IsLoaded(string path);
-	type Get(string path);
-}
-
 /// <summary>
 /// Cache loader using Resources.Async loader.
 /// </summary>

@@ -107,7 +107,7 @@ public class SpriteGridCell : MonoBehaviour
             crossImage.sprite = crossed;
 
             // Fix size
-            var renderers = TORVAVIO.ListPool<SpriteRenderer>.Use();
+            var renderers = SimpleTween.Private.ListPool<SpriteRenderer>.Use();
             // Inactive children are included, so hidden fill, cross and effect sprites are resized
             // as well.
             GetComponentsInChildren(true, renderers);
@@ -117,7 +117,7 @@ public class SpriteGridCell : MonoBehaviour
                 renderer.drawMode = SpriteDrawMode.Sliced;
                 renderer.size = size * Vector2.one;
             }
-            TORVAVIO.ListPool.Dispose<SpriteRenderer>(renderers);
+            SimpleTween.Private.ListPool.Dispose<SpriteRenderer>(renderers);
         }
     }
 

@@ -51,6 +51,7 @@ public class SpriteGridSelectorView : MonoBehaviour
 
     public void ShowItemSelector()
     {
-     
+        this.defaultSelector.enabled = false;
+        this.itemSelector.enabled = true;
     }
 }

@@ -357,6 +357,7 @@ public class SpriteGridView : View, IGridView
     void CreateSelector( GridSize.Value sizeInfo )
     {
         selector.defaultSelector.sprite = sizeInfo.selectorSprite;
+        selector.Resize( GetCellSize( sizeInfo ) );
         selector.Select( 0, 0 );
     }
 

@@ -1,12 +1,5 @@
 using UnityEngine;
 
-public interface ITask
-{
-    void Run();
-    bool Update(float dt);
-    void Cleanup();
-}
-
 /// <summary>
 /// Fades the shared screen quad from one blend value to another over a set duration.
 /// </summary>

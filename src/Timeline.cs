@@ -1,14 +1,6 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// A deferred call that a Timeline fires when its time is reached.
-/// </summary>
-public interface ITimelineEvent
-{
-    void Send();
-}
-
-/// <summary>
 /// Fires queued calls once playback time reaches each call's time. Calls must be added in ascending
 /// time order, because Update stops at the first call that isn't due yet.
 /// </summary>

@@ -1,4 +1,5 @@
 using TORVAVIO;
+using SimpleTween.Private;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

@@ -3,7 +3,6 @@ using UnityEngine;
 using Pathfind;
 using TORVAVIO;
 using I2.Loc;
-using Wayfinder;
 using UnityEngine.UI;
 
 /// <summary>

@@ -30,6 +30,15 @@ namespace TORVAVIO
             }
         }
 
+        public static void GetChildren(this GameObject go, List<GameObject> children)
+        {
+            int n = go.transform.childCount;
+            for (int i = 0; i < n; ++i)
+            {
+                children.Add(go.transform.GetChild(i).gameObject);
+            }
+        }
+
         public static void GetChildren<T>(this Transform tr, List<Transform> children)
         {
             int n = tr.childCount;
