@@ -94,3 +94,66 @@ public struct EventGoldLost
         this.goldLost = goldLost;
     }
 }
+
+public struct MenuButtonEvent
+{
+    public TORVAVIO.ButtonID id;
+
+    /// <summary>
+    /// The menu or HUD button that was pressed.
+    /// </summary>
+    public MenuButtonEvent(TORVAVIO.ButtonID id)
+    {
+        this.id = id;
+    }
+}
+
+public struct ButtonEvent
+{
+    public string id;
+
+    /// <summary>
+    /// A scene button identified by a string, such as "tp0" or "ROTATE_MONSTER_CLOCKWISE".
+    /// </summary>
+    public ButtonEvent(string id)
+    {
+        this.id = id;
+    }
+}
+
+public struct GameEvent
+{
+    public string id;
+
+    /// <summary>
+    /// A named game happening, such as "TELEPORT_DONE".
+    /// </summary>
+    public GameEvent(string id)
+    {
+        this.id = id;
+    }
+}
+
+public struct PlayerWonEvent
+{
+}
+
+public struct PlayerHealEvent
+{
+}
+
+public struct MonsterHitEvent
+{
+}
+
+public struct BossAttackFinishedEvent
+{
+}
+
+public struct BossSpecialAttackFinishedEvent
+{
+}
+
+public struct EndingFinishedEvent
+{
+}

@@ -1,0 +1,186 @@
+// Stand-in for the Unity player (host), not the product: the start. Boots the game, turns typed lines into key presses, prints what happens.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+
+namespace Player
+{
+    public static class Program
+    {
+        const float FrameTime = 1f / 60f;
+
+        static object _state;
+        static string _music;
+        static GameObject _selected;
+
+        public static int Main(string[] args)
+        {
+            string dataPath = args.Length > 0
+                ? args[0]
+                : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".picross-data");
+            Directory.CreateDirectory(dataPath);
+
+            Host.dataPath = dataPath;
+            Host.isDebugBuild = true;
+            Host.log = Console.WriteLine;
+            Host.textChanged = (obj, text) => Console.WriteLine($"[text] {obj.name}: {text}");
+
+            Scenes.Register();
+            Scenes.CreateBoot();
+
+            // Boot loads its scenes one after another, then the first state shows; the title
+            // menu takes input a few seconds after it appears.
+            for (int i = 0; i < 600 && _state == null && !Host.quitRequested; i++)
+            {
+                Frame();
+            }
+            Run(3f);
+            PrintViews();
+
+            string line;
+            while (!Host.quitRequested && (line = Console.ReadLine()) != null)
+            {
+                line = line.Trim();
+                if (line.Length == 0)
+                {
+                    continue;
+                }
+                Console.WriteLine("> " + line);
+
+                string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                float seconds;
+                KeyCode key;
+                if (words.Length == 2 && words[0] == "wait" && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
+                {
+                    Run(seconds);
+                }
+                else if (words.Length == 1 && Enum.TryParse(words[0], true, out key))
+                {
+                    Host.PressKey(key);
+                    Frame();
+                    Host.ReleaseKey(key);
+                    Run(0.5f);
+                }
+                else
+                {
+                    Console.WriteLine("[?] a key name (Return, Escape, LeftArrow, X, C, I, ...) or wait N");
+                    continue;
+                }
+                LevelHud.Print();
+                PrintViews();
+            }
+
+            if (Host.quitRequested)
+            {
+                Console.WriteLine("[quit]");
+            }
+            return 0;
+        }
+
+        static void Run(float seconds)
+        {
+            int frames = Mathf.RoundToInt(seconds / FrameTime);
+            for (int i = 0; i < frames && !Host.quitRequested; i++)
+            {
+                Frame();
+            }
+        }
+
+        static void Frame()
+        {
+            Host.Frame(FrameTime);
+            PrintState();
+            PrintMusic();
+            PrintSelected();
+        }
+
+        /// <summary>
+        /// Prints the UI object that takes the keys when the selection moves: what the highlight shows.
+        /// </summary>
+        static void PrintSelected()
+        {
+            var eventSystem = UnityEngine.EventSystems.EventSystem.current;
+            var selected = eventSystem != null ? eventSystem.currentSelectedGameObject : null;
+            if (selected != _selected)
+            {
+                _selected = selected;
+                if (selected != null && selected.activeInHierarchy)
+                {
+                    Console.WriteLine("[selected] " + selected.name);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Prints the music when a track starts or is muted or unmuted: what the speakers would play.
+        /// </summary>
+        static void PrintMusic()
+        {
+            var manager = MusicManager.Get();
+            var source = manager != null ? manager.GetComponent<AudioSource>() : null;
+            if (source == null || !source.isPlaying || source.clip == null)
+            {
+                return;
+            }
+
+            string music = source.clip.name + (source.mute ? " (muted)" : "");
+            if (music != _music)
+            {
+                _music = music;
+                Console.WriteLine("[music] " + music);
+            }
+        }
+
+        /// <summary>
+        /// Prints the game state when it changes; GameFSM keeps it in a private field.
+        /// </summary>
+        static void PrintState()
+        {
+            var game = Game.Get();
+            if (game == null)
+            {
+                return;
+            }
+
+            var field = typeof(GameFSM<Game.StateID>).GetField("_currentState", BindingFlags.Instance | BindingFlags.NonPublic);
+            var state = field.GetValue(game.states);
+            if (state != null && state != _state)
+            {
+                _state = state;
+                foreach (Game.StateID id in Enum.GetValues(typeof(Game.StateID)))
+                {
+                    if (game.states.GetState(id) == state)
+                    {
+                        Console.WriteLine("[state] " + id);
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// The Views now visible, on active objects of the loaded scenes.
+        /// </summary>
+        static void PrintViews()
+        {
+            var names = new List<string>();
+            foreach (var go in Host.AllGameObjects())
+            {
+                if (!go.activeInHierarchy)
+                {
+                    continue;
+                }
+                foreach (var view in go.GetComponents<View>())
+                {
+                    if (view.IsVisible)
+                    {
+                        names.Add(view.GetType().Name);
+                    }
+                }
+            }
+            Console.WriteLine("[views] " + string.Join(" ", names));
+        }
+    }
+}

@@ -1,0 +1,59 @@
+// Stand-in for Unity UI (UnityEngine.UI), not the product: Image holds its sprite and fill.
+namespace UnityEngine.UI
+{
+    public class Image : MaskableGraphic
+    {
+        public enum Type
+        {
+            Simple,
+            Sliced,
+            Tiled,
+            Filled
+        }
+
+        [SerializeField] private Sprite m_Sprite;
+        [SerializeField] private Type m_Type = Type.Simple;
+        [SerializeField] private bool m_PreserveAspect;
+        [SerializeField] private float m_FillAmount = 1.0f;
+
+        public Sprite sprite
+        {
+            get { return m_Sprite; }
+            set { m_Sprite = value; }
+        }
+
+        public Type type
+        {
+            get { return m_Type; }
+            set { m_Type = value; }
+        }
+
+        public bool preserveAspect
+        {
+            get { return m_PreserveAspect; }
+            set { m_PreserveAspect = value; }
+        }
+
+        /// <summary>
+        /// Clamped to 0..1.
+        /// </summary>
+        public float fillAmount
+        {
+            get { return m_FillAmount; }
+            set { m_FillAmount = Mathf.Clamp01(value); }
+        }
+
+        /// <summary>
+        /// Sizes the rect to the sprite's size in pixels, anchors collapsed as Unity does.
+        /// </summary>
+        public void SetNativeSize()
+        {
+            if (m_Sprite == null)
+                return;
+
+            var rt = rectTransform;
+            rt.anchorMax = rt.anchorMin;
+            rt.sizeDelta = new Vector2(m_Sprite.rect.width, m_Sprite.rect.height);
+        }
+    }
+}
