@@ -11,9 +11,6 @@ public class QuadFade : MonoBehaviour
 
     private SpriteRenderer _spriteRenderer;
     private Graphic _graphic;
-    private float _blendRatio;
-
-    public float BlendRatio => _blendRatio;
 
     /// <summary>
     /// Returns null before the quad's Awake and after it is destroyed.
@@ -40,8 +37,6 @@ public class QuadFade : MonoBehaviour
 
     public void SetBlendRatio(float ratio)
     {
-        _blendRatio = ratio;
-
         if (_spriteRenderer != null)
         {
             Color color = _spriteRenderer.color;

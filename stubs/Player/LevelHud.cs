@@ -11,7 +11,8 @@ namespace Player
     /// What the level screen shows, read off its views: the clues (the number sprites of the
     /// grid's sides), the cells, the cursor, the player's hearts, the monsters' bars, the drops on
     /// the lines (rows counted from the top, columns from the left). Cells: . blank, # filled,
-    /// x crossed, X locked cross; [ ] the cursor, { } the cursor aiming an item.
+    /// x crossed, X locked cross, * a fire hint on a blank cell; [ ] the cursor, { } the cursor
+    /// aiming an item.
     /// </summary>
     public static class LevelHud
     {
@@ -62,6 +63,22 @@ namespace Player
                 Console.WriteLine("[grid] " + text.TrimEnd());
             }
 
+            // The fire hints playing on cells.
+            var hints = new bool[width, height];
+            foreach (Transform fx in grid.rootFx)
+            {
+                if (fx.name.StartsWith(grid.fireHintAnimPrefab.name))
+                {
+                    for (int x = 0; x < width; x++)
+                    {
+                        for (int y = 0; y < height; y++)
+                        {
+                            hints[x, y] |= Vector2.Distance(grid.GetCellCenter(x, y), fx.position) < 0.01f;
+                        }
+                    }
+                }
+            }
+
             var selector = grid.GetSelectorView();
             Vector2Int cursor = selector.gameObject.activeInHierarchy ? selector.SelectedCell : new Vector2Int(-1, -1);
             bool aiming = selector.itemSelector.enabled;
@@ -71,6 +88,10 @@ namespace Player
                 for (int x = 0; x < width; x++)
                 {
                     char cell = Symbol(game.levelState.GetStatus(x, y));
+                    if (cell == '.' && hints[x, y])
+                    {
+                        cell = '*';
+                    }
                     bool selected = cursor.x == x && cursor.y == y;
                     text += selected ? (aiming ? "{" + cell + "}" : "[" + cell + "]") : " " + cell + " ";
                 }
@@ -137,7 +158,10 @@ namespace Player
                 {
                     if (bars[i].Item1.activeInHierarchy)
                     {
-                        parts.Add($"monster {i + 1}: life {Percent(bars[i].Item2)} attack {Percent(bars[i].Item3)}");
+                        // A frozen monster's animation stands still.
+                        var animator = box.monsterPrefabPivots[i].GetComponentInChildren<Animator>();
+                        string frozen = animator != null && animator.speed == 0f ? " frozen" : "";
+                        parts.Add($"monster {i + 1}: life {Percent(bars[i].Item2)} attack {Percent(bars[i].Item3)}{frozen}");
                     }
                 }
             }

@@ -28,6 +28,9 @@ namespace Player
             Host.log = Console.WriteLine;
             Host.textChanged = (obj, text) => Console.WriteLine($"[text] {obj.name}: {text}");
 
+            Console.WriteLine("[help] One line per key: Return, Escape, LeftArrow, RightArrow, UpArrow, DownArrow, " +
+                "X (fill), C (cross), I (inventory), D/S (rotate monsters), N (next music), M (mute); or wait N (seconds).");
+
             Scenes.Register();
             Scenes.CreateBoot();
 
@@ -38,6 +41,7 @@ namespace Player
                 Frame();
             }
             Run(3f);
+            LevelHud.Print();
             PrintViews();
 
             string line;
@@ -57,7 +61,7 @@ namespace Player
                 {
                     Run(seconds);
                 }
-                else if (words.Length == 1 && Enum.TryParse(words[0], true, out key))
+                else if (words.Length == 1 && char.IsLetter(words[0][0]) && Enum.TryParse(words[0], true, out key))
                 {
                     Host.PressKey(key);
                     Frame();
@@ -66,7 +70,7 @@ namespace Player
                 }
                 else
                 {
-                    Console.WriteLine("[?] a key name (Return, Escape, LeftArrow, X, C, I, ...) or wait N");
+                    Console.WriteLine("[?] a key name (Return, Escape, LeftArrow, X, ...) or wait N");
                     continue;
                 }
                 LevelHud.Print();
@@ -77,6 +81,9 @@ namespace Player
             {
                 Console.WriteLine("[quit]");
             }
+
+            // As the Unity player does when the application quits.
+            PlayerPrefs.Save();
             return 0;
         }
 
@@ -104,10 +111,14 @@ namespace Player
         {
             var eventSystem = UnityEngine.EventSystems.EventSystem.current;
             var selected = eventSystem != null ? eventSystem.currentSelectedGameObject : null;
+            if (selected != null && !selected.activeInHierarchy)
+            {
+                selected = null;
+            }
             if (selected != _selected)
             {
                 _selected = selected;
-                if (selected != null && selected.activeInHierarchy)
+                if (selected != null)
                 {
                     Console.WriteLine("[selected] " + selected.name);
                 }

@@ -12,7 +12,7 @@ namespace Player
             canvas.AddComponent<Canvas>();
 
             var view = Make.Ui("EndingView", canvas).AddComponent<EndingView>();
-            Make.Text("Text", view.gameObject).text = "The pictures of the world are back. The end.";
+            Make.Text("EndingText", view.gameObject).text = "The pictures of the world are back. The end.";
         }
     }
 }

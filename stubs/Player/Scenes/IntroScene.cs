@@ -19,6 +19,7 @@ namespace Player
 
             // The last page is the hero choice; the sequence stops there.
             var choice = Make.Ui("GenderChoice", story).AddComponent<GenderChoice>();
+            Make.Text("ChoiceText", choice.gameObject).text = "Who are you? Left: the boy, right: the girl. Then Return.";
             choice.heroBoy = Hero("HeroBoy", choice.gameObject, -1f);
             choice.heroGirl = Hero("HeroGirl", choice.gameObject, 1f);
             choice.buttonNext = Make.Button("ButtonNext", choice.gameObject);

@@ -35,7 +35,7 @@ namespace Player
                 side = Host.Prefab(Side).GetComponent<SpriteGridSideItem>(),
                 number = Host.Prefab(Number).GetComponent<CharSprite>(),
                 loot = Host.Prefab(Loot).GetComponent<ItemLootFeedback>(),
-                fireHint = Host.Prefab(() => Fx("FireHint")),
+                fireHint = Host.Prefab(() => Fx("FireHint", 2f)),
                 fireStrike = Host.Prefab(() => Fx("FireStrike")),
                 thunderStrike = Host.Prefab(() => Fx("ThunderStrike")),
                 projectile = Host.Prefab(Projectile),
@@ -73,18 +73,18 @@ namespace Player
         /// <summary>
         /// A short-lived effect.
         /// </summary>
-        static GameObject Fx(string name)
+        static GameObject Fx(string name, float lifetime = 1f)
         {
             var go = Make.Go(name);
             go.AddComponent<SpriteRenderer>();
-            go.AddComponent<DestroyAfterTime>().lifetime = 1f;
+            go.AddComponent<DestroyAfterTime>().lifetime = lifetime;
             return go;
         }
 
         static GameObject CoinLoss()
         {
             var go = Fx("CoinLoss");
-            Make.Child<TextMeshPro>("Text", go);
+            Make.Child<TextMeshPro>("CoinLossText", go);
             return go;
         }
 
@@ -178,9 +178,7 @@ namespace Player
 
             var win = Make.Ui("MessageWin", game);
             win.AddComponent<MessageWinView>();
-            Make.Text("Text", win).text = "Victory!";
             var loose = Make.Ui("MessageLoose", game).AddComponent<MessageLooseView>();
-            Make.Text("Text", loose.gameObject).text = "Defeat...";
             loose.retryButton = Make.Button("RetryButton", loose.gameObject);
             loose.quitButton = Make.Button("QuitButton", loose.gameObject);
 
@@ -206,7 +204,7 @@ namespace Player
             Make.Ui("InventoryFullFeedback", ui).AddComponent<InventoryFullFeedback>();
 
             var levelName = Make.Ui("LevelNameView", ui);
-            Make.Text("Text", levelName);
+            Make.Text("LevelName", levelName);
             levelName.AddComponent<LevelNameView>();
 
             Make.Ui("GridInputLabels", ui).AddComponent<GridInputLabels>();
@@ -351,7 +349,9 @@ namespace Player
             {
                 var root = Make.Ui("Root" + (i + 1), go);
                 box.monsterRoots[i] = root.transform;
-                root.AddComponent<AnimMonsterHit>().duration = 0.3f;
+                var hit = root.AddComponent<AnimMonsterHit>();
+                hit.duration = 0.3f;
+                hit.amplitude = 0.1f;
                 root.AddComponent<FXHit>();
                 attacks[i] = Make.UiChild<MonsterAttack>("Attack", root);
                 attacks[i].duration = 0.6f;

@@ -12,19 +12,14 @@ namespace Player
     /// </summary>
     public static class Make
     {
-        public static GameObject Go(string name, Transform parent = null)
+        public static GameObject Go(string name, GameObject parent = null)
         {
             var go = new GameObject(name);
             if (parent != null)
             {
-                go.transform.SetParent(parent, false);
+                go.transform.SetParent(parent.transform, false);
             }
             return go;
-        }
-
-        public static GameObject Go(string name, GameObject parent)
-        {
-            return Go(name, parent != null ? parent.transform : null);
         }
 
         /// <summary>

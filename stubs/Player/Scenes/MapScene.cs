@@ -139,7 +139,7 @@ namespace Player
             var ui = Make.Ui("ViewMapUI", canvas).AddComponent<ViewMapUI>();
             var select = Make.MenuButton("WaypointSelectButton", ui.gameObject, ButtonID.PLAY);
             Make.Set(ui, "_waypointSelectButton", select.gameObject.AddComponent<CanvasGroup>());
-            Make.Set(ui, "_textWaypointSelectButton", Make.Text("Text", select.gameObject));
+            Make.Set(ui, "_textWaypointSelectButton", Make.Text("Label", select.gameObject));
             Make.Set(ui, "_buttonSelect", Make.MenuButton("ButtonSelect", ui.gameObject, ButtonID.PLAY).gameObject);
             Make.Set(ui, "_buttonCancel", Make.MenuButton("ButtonCancel", ui.gameObject, ButtonID.BACK).gameObject);
         }
@@ -160,7 +160,7 @@ namespace Player
                 button.interactable = false;
                 button.gameObject.AddComponent<SelectionNotifier>();
                 button.gameObject.AddComponent<SelectedTextColor>();
-                Make.Text("Text", button.gameObject).text = "???";
+                Make.Text("Label", button.gameObject).text = "???";
             }
         }
 

@@ -36,7 +36,7 @@ namespace Player
 
             var credits = Make.Ui("CreditsView", canvas).AddComponent<CreditsView>();
             credits.backButton = Make.Button("BackButton", credits.gameObject);
-            Make.Text("Text", credits.gameObject).text = "Credits";
+            Make.Text("CreditsText", credits.gameObject).text = "Credits";
         }
 
         /// <summary>

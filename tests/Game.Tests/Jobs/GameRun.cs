@@ -1,0 +1,110 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>
+/// Boots the game the way the start does (the Player's scene builders, Boot, frames of 1/60 s) and
+/// presses keys into it. One data folder for the test process, emptied before each boot: Save keeps
+/// the path of the first Save.Init.
+/// </summary>
+public static class GameRun
+{
+    const float FrameTime = 1f / 60f;
+    public static readonly string DataPath = Path.Combine(Path.GetTempPath(), "picross-tests-" + Environment.ProcessId);
+
+    public static Game Boot(string config = null, string save = null)
+    {
+        Host.Reset();
+        if (Directory.Exists(DataPath))
+        {
+            Directory.Delete(DataPath, true);
+        }
+        Directory.CreateDirectory(DataPath);
+        if (config != null)
+        {
+            File.WriteAllText(Path.Combine(DataPath, "config.txt"), config);
+        }
+        if (save != null)
+        {
+            File.WriteAllText(Path.Combine(DataPath, "save.json"), save);
+        }
+        return Restart();
+    }
+
+    /// <summary>Boots the game again on the same data folder, as starting it again does.</summary>
+    public static Game Restart()
+    {
+        Host.Reset();
+        TORVAVIO.EventDispatcher.global = new TORVAVIO.EventDispatcher();
+        View.binder = new Binder();
+        Game.models = new Binder();
+        Host.dataPath = DataPath;
+        Host.isDebugBuild = true;
+        Host.log = null;
+        Player.Scenes.Register();
+        Player.Scenes.CreateBoot();
+        for (int i = 0; i < 600 && State() == null; i++)
+        {
+            Host.Frame(FrameTime);
+        }
+        Run(3f);
+        return Game.Get();
+    }
+
+    public static void Run(float seconds)
+    {
+        for (int i = 0; i < Mathf.RoundToInt(seconds / FrameTime) && !Host.quitRequested; i++)
+        {
+            Host.Frame(FrameTime);
+        }
+    }
+
+    /// <summary>Presses a key for one frame, then runs half a second, as a typed line does.</summary>
+    public static void Press(params KeyCode[] keys)
+    {
+        foreach (var key in keys)
+        {
+            Host.PressKey(key);
+            Host.Frame(FrameTime);
+            Host.ReleaseKey(key);
+            Run(0.5f);
+        }
+    }
+
+    public static void Send<T>(T e, float seconds = 1f)
+    {
+        TORVAVIO.EventDispatcher.global.Send(e);
+        Run(seconds);
+    }
+
+    /// <summary>The state the game's FSM is in (GameFSM keeps it private).</summary>
+    public static Game.StateID? State()
+    {
+        var game = Game.Get();
+        if (game == null)
+        {
+            return null;
+        }
+        var current = typeof(GameFSM<Game.StateID>).GetField("_currentState", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(game.states);
+        return Enum.GetValues<Game.StateID>().Where(id => game.states.GetState(id) == current).Select(id => (Game.StateID?)id).FirstOrDefault();
+    }
+
+    public static T Find<T>() where T : Component
+    {
+        return Host.AllGameObjects().SelectMany(go => go.GetComponents<T>()).FirstOrDefault();
+    }
+
+    public static bool Visible<T>() where T : View
+    {
+        var view = Find<T>();
+        return view != null && view.gameObject.activeInHierarchy && view.IsVisible;
+    }
+
+    public static string SavedJson()
+    {
+        var path = Path.Combine(DataPath, "save.json");
+        return File.Exists(path) ? File.ReadAllText(path) : null;
+    }
+}

@@ -1,0 +1,68 @@
+using System.Collections.Generic;
+using Pathfind;
+using Xunit;
+
+public class PathfinderTests
+{
+    // A 3x3 grid with 4-way moves. Entering a cell costs its digit; '#' cells cannot be entered.
+    // rows[0] is y = 0.
+    class Grid : IPathfindDelegate
+    {
+        readonly string[] _rows;
+
+        public Grid(params string[] rows)
+        {
+            _rows = rows;
+        }
+
+        char At(Position p)
+        {
+            bool inside = p.y >= 0 && p.y < _rows.Length && p.x >= 0 && p.x < _rows[p.y].Length;
+            return inside ? _rows[p.y][p.x] : '#';
+        }
+
+        public int GetCost(Position position)
+        {
+            return At(position) - '0';
+        }
+
+        public void GetNeighbors(Position position, List<Position> neighbors)
+        {
+            foreach (var next in new[] { position.North(), position.East(), position.South(), position.West() })
+            {
+                if (At(next) != '#')
+                    neighbors.Add(next);
+            }
+        }
+    }
+
+    [Fact]
+    public void The_cheapest_path_is_found_from_start_to_end_with_its_total_cost()
+    {
+        var grid = new Grid(
+            "191",
+            "111",
+            "111");
+        var path = new List<Position>();
+
+        int cost = new Pathfinder().FindPath(grid, new Position(0, 0), new Position(2, 0), path);
+
+        Assert.Equal(4, cost);
+        Assert.Equal(new[] { new Position(0, 0), new Position(0, 1), new Position(1, 1), new Position(2, 1), new Position(2, 0) }, path);
+    }
+
+    [Fact]
+    public void An_unreachable_end_gives_no_path_and_a_zero_cost()
+    {
+        var grid = new Grid(
+            "1#1",
+            "1#1",
+            "1#1");
+        var path = new List<Position> { new Position(9, 9) };
+
+        int cost = new Pathfinder().FindPath(grid, new Position(0, 0), new Position(2, 0), path);
+
+        Assert.Equal(0, cost);
+        Assert.Empty(path);
+    }
+}
