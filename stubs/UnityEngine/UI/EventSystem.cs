@@ -13,12 +13,10 @@ namespace UnityEngine.EventSystems
     {
         private static readonly List<EventSystem> s_EventSystems = new List<EventSystem>();
 
-        [SerializeField] private GameObject m_FirstSelected;
         [SerializeField] private bool m_sendNavigationEvents = true;
 
         private GameObject m_CurrentSelected;
         private bool m_SelectionGuard;
-        private bool m_Activated;
         private BaseEventData m_DummyData;
 
         /// <summary>
@@ -50,12 +48,6 @@ namespace UnityEngine.EventSystems
         {
             get { return m_sendNavigationEvents; }
             set { m_sendNavigationEvents = value; }
-        }
-
-        public GameObject firstSelectedGameObject
-        {
-            get { return m_FirstSelected; }
-            set { m_FirstSelected = value; }
         }
 
         public GameObject currentSelectedGameObject
@@ -130,14 +122,6 @@ namespace UnityEngine.EventSystems
         {
             if (current != this)
                 return;
-
-            // The input module selects the first selected object when it starts.
-            if (!m_Activated)
-            {
-                m_Activated = true;
-                if (m_CurrentSelected == null)
-                    SetSelectedGameObject(m_FirstSelected, baseEventDataCache);
-            }
 
             if (!m_sendNavigationEvents)
                 return;

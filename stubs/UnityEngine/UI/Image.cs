@@ -13,7 +13,6 @@ namespace UnityEngine.UI
 
         [SerializeField] private Sprite m_Sprite;
         [SerializeField] private Type m_Type = Type.Simple;
-        [SerializeField] private bool m_PreserveAspect;
         [SerializeField] private float m_FillAmount = 1.0f;
 
         public Sprite sprite
@@ -26,12 +25,6 @@ namespace UnityEngine.UI
         {
             get { return m_Type; }
             set { m_Type = value; }
-        }
-
-        public bool preserveAspect
-        {
-            get { return m_PreserveAspect; }
-            set { m_PreserveAspect = value; }
         }
 
         /// <summary>

@@ -80,8 +80,6 @@ namespace UnityEngine
 
         public static void PressKey(KeyCode key) { Input.Press(key); }
         public static void ReleaseKey(KeyCode key) { Input.Release(key); }
-        public static void PressMouse(int button) { Input.Press(Input.MouseKey(button)); }
-        public static void ReleaseMouse(int button) { Input.Release(Input.MouseKey(button)); }
 
         public static Vector3 mousePosition { get; set; }
 

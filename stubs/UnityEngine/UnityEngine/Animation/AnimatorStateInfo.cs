@@ -14,7 +14,6 @@ namespace UnityEngine
 
         /// <summary>The hash the state was played with (no layer paths are known here).</summary>
         public int fullPathHash => _nameHash;
-        public int shortNameHash => _nameHash;
 
         /// <summary>No state carries a tag here.</summary>
         public int tagHash => 0;

@@ -26,7 +26,6 @@ namespace UnityEngine
 
         public static bool GetMouseButton(int button) { return GetKey(MouseKey(button)); }
         public static bool GetMouseButtonDown(int button) { return GetKeyDown(MouseKey(button)); }
-        public static bool GetMouseButtonUp(int button) { return GetKeyUp(MouseKey(button)); }
 
         /// <summary>Axes come from sticks and triggers; the host has none, so every axis rests at 0.</summary>
         public static float GetAxis(string axisName) { return 0f; }

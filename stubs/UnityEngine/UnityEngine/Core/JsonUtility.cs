@@ -58,13 +58,6 @@ namespace UnityEngine
             return obj;
         }
 
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            if (string.IsNullOrWhiteSpace(json))
-                return;
-            JsonConvert.PopulateObject(json, objectToOverwrite, Settings);
-        }
-
         /// <summary>A field holding an engine object is written as its instance id, as Unity does; it reads back as null.</summary>
         private sealed class ObjectReferenceConverter : JsonConverter
         {

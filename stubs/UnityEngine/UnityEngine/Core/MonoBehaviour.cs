@@ -27,11 +27,6 @@ namespace UnityEngine
             Coroutines.Stop(this, routine);
         }
 
-        public void StopAllCoroutines()
-        {
-            Coroutines.StopAll(this);
-        }
-
         // Invoke
 
         public void Invoke(string methodName, float time)

@@ -81,23 +81,12 @@ namespace UnityEngine
             return Prefs.strings.TryGetValue(key, out var value) ? value : defaultValue;
         }
 
-        public static bool HasKey(string key)
-        {
-            var prefs = Prefs;
-            return prefs.ints.ContainsKey(key) || prefs.floats.ContainsKey(key) || prefs.strings.ContainsKey(key);
-        }
-
         public static void DeleteKey(string key)
         {
             var prefs = Prefs;
             prefs.ints.Remove(key);
             prefs.floats.Remove(key);
             prefs.strings.Remove(key);
-        }
-
-        public static void DeleteAll()
-        {
-            s_store = new Store();
         }
 
         public static void Save()

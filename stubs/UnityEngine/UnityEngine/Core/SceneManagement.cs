@@ -21,11 +21,6 @@ namespace UnityEngine.SceneManagement
 
         public bool isLoaded { get { return m_Data != null && m_Data.isLoaded; } }
 
-        public bool IsValid()
-        {
-            return m_Data != null;
-        }
-
         public GameObject[] GetRootGameObjects()
         {
             if (m_Data == null || !m_Data.isLoaded)
@@ -41,10 +36,6 @@ namespace UnityEngine.SceneManagement
 
     public static class SceneManager
     {
-        public static Scene GetActiveScene()
-        {
-            return new Scene(Engine.ActiveScene);
-        }
 
         public static bool SetActiveScene(Scene scene)
         {

@@ -7,8 +7,6 @@ namespace UnityEngine
 
         [SerializeField] Sprite m_Sprite;
         [SerializeField] Color m_Color = Color.white;
-        [SerializeField] bool m_FlipX;
-        [SerializeField] bool m_FlipY;
         [SerializeField] SpriteDrawMode m_DrawMode;
         [SerializeField] Vector2 m_Size;
 
@@ -33,18 +31,6 @@ namespace UnityEngine
         {
             get { return m_Color; }
             set { m_Color = value; }
-        }
-
-        public bool flipX
-        {
-            get { return m_FlipX; }
-            set { m_FlipX = value; }
-        }
-
-        public bool flipY
-        {
-            get { return m_FlipY; }
-            set { m_FlipY = value; }
         }
 
         public SpriteDrawMode drawMode

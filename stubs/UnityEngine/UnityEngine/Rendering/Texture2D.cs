@@ -19,14 +19,6 @@ namespace UnityEngine
             _pixels = new Color[width * height];
         }
 
-        /// <summary>Coordinates outside the texture repeat it (the default wrap mode).</summary>
-        public Color GetPixel(int x, int y)
-        {
-            x = ((x % width) + width) % width;
-            y = ((y % height) + height) % height;
-            return _pixels[y * width + x];
-        }
-
         /// <summary>All pixels, row by row from the bottom row up.</summary>
         public Color[] GetPixels() => (Color[])_pixels.Clone();
 
