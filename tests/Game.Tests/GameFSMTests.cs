@@ -29,7 +29,7 @@ public class GameFSMTests
     class TestTransition : TORVAVIO.ITransition
     {
         readonly List<string> _log;
-        public bool shown = true;
+        public bool shown;
 
         public TestTransition(List<string> log)
         {
@@ -59,12 +59,13 @@ public class GameFSMTests
         _fsm.Add(_a, 0);
         _fsm.Add(_b, 1);
 
+        // The transition never finishes showing here: the first Play must not wait for it.
         _fsm.Play(0);
         _fsm.LateUpdate(0.1f);
     }
 
     [Fact]
-    public void The_first_state_enters_one_frame_after_its_load_without_a_transition()
+    public void The_first_state_loads_and_enters_without_waiting_for_a_transition()
     {
         Assert.Equal(new[] { "A.Load", "A.Enter" }, _log);
     }
@@ -73,7 +74,6 @@ public class GameFSMTests
     public void A_switch_exits_at_once_then_loads_behind_the_transition_and_swaps_a_frame_after_the_load()
     {
         _log.Clear();
-        _transition.shown = false;
 
         _fsm.Play(1, "arg");
         _fsm.LateUpdate(0.1f);
@@ -92,6 +92,7 @@ public class GameFSMTests
     public void Playing_the_current_state_again_reloads_it_and_it_is_not_updated_until_entered_again()
     {
         _log.Clear();
+        _transition.shown = true;
         _a.loadsAtOnce = false;
 
         _fsm.Play(0);

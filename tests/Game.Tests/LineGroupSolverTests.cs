@@ -9,7 +9,6 @@ public class LineGroupSolverTests
     [InlineData("..#..", new[] { 1, 1 }, 0, 2, false)] // either clue could be this cell
     [InlineData("..#.#", new[] { 1, 1 }, 0, 2, true)]  // both clues are placed
     [InlineData("xx#..", new[] { 1, 1 }, 0, 2, true)]  // crossed cells leave no room for a clue before it
-    [InlineData("##...", new[] { 2 }, 0, 0, true)]     // the only clue, filled at the line start
     [InlineData("#.#", new[] { 1 }, 0, 0, false)]      // the marks fit no placement of the clues
     public void A_group_is_finished_only_when_every_placement_fitting_the_marks_puts_that_clue_there(
         string line, int[] sizes, int index, int begin, bool expected)

@@ -6,22 +6,21 @@ using UnityEngine;
 
 /// <summary>
 /// Boots the game the way the start does (the Player's scene builders, Boot, frames of 1/60 s) and
-/// presses keys into it. One data folder for the test process, emptied before each boot: Save keeps
-/// the path of the first Save.Init.
+/// presses keys into it. Each boot gets a new data folder; the previous one is removed.
 /// </summary>
 public static class GameRun
 {
     const float FrameTime = 1f / 60f;
-    public static readonly string DataPath = Path.Combine(Path.GetTempPath(), "picross-tests-" + Environment.ProcessId);
+    public static string DataPath { get; private set; }
 
     public static Game Boot(string config = null, string save = null)
     {
         Host.Reset();
-        if (Directory.Exists(DataPath))
+        if (DataPath != null)
         {
             Directory.Delete(DataPath, true);
         }
-        Directory.CreateDirectory(DataPath);
+        DataPath = Directory.CreateTempSubdirectory("picross-tests-").FullName;
         if (config != null)
         {
             File.WriteAllText(Path.Combine(DataPath, "config.txt"), config);
@@ -40,6 +39,8 @@ public static class GameRun
         TORVAVIO.EventDispatcher.global = new TORVAVIO.EventDispatcher();
         View.binder = new Binder();
         Game.models = new Binder();
+        // A new start: Save takes the data folder at its first Init of the process.
+        typeof(Save).GetField("_initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         Host.dataPath = DataPath;
         Host.isDebugBuild = true;
         Host.log = null;

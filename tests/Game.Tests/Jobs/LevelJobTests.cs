@@ -1,27 +1,523 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
+/// <summary>Jobs 7 to 13: a level played, from the grid to the win, the loss, the items, the pause and the music.</summary>
 public class LevelJobTests
 {
-    readonly ITestOutputHelper _out;
-    public LevelJobTests(ITestOutputHelper o) { _out = o; }
+    const string MonsterLevel = "level=village01\n";
+
+    int _life;
 
     [Fact]
-    public void Explore()
+    public void MonsterLevel_FillAndCross_AnErrorHurts_LinesDamageTheMonsters_TheWinIsSaved()
     {
-        GameRun.Boot(config: "level=village01\n");
-        foreach (var name in new[] { "village01", "village02", "village03", "plain01" })
+        var game = GameRun.Boot(config: MonsterLevel);
+        HitsAlwaysLand("village01", critical: false);
+        var level = game.levelState;
+        int gold = game.save.Gold;
+
+        // The cursor starts on the bottom-left cell, which stays empty: C crosses it, C again clears it.
+        GameRun.Press(KeyCode.C);
+        Assert.Equal(CellStatus.Crossed, level.GetStatus(0, 0));
+        GameRun.Press(KeyCode.C);
+        Assert.Equal(CellStatus.Blank, level.GetStatus(0, 0));
+
+        // Filling it is an error: the cell locks as a cross and the monster hits the player.
+        GameRun.Press(KeyCode.X);
+        GameRun.Run(1f);
+        Assert.Equal(CellStatus.CrossedLocked, level.GetStatus(0, 0));
+        Assert.Equal(game.save.MaxLife - CVarList.Get().monsterDamage, _life);
+
+        // The bottom row's one cell finishes that row: one hit on the monsters, one coin.
+        GameRun.Press(KeyCode.RightArrow, KeyCode.RightArrow, KeyCode.X);
+        Assert.Equal(CellStatus.Filled, level.GetStatus(2, 0));
+        Assert.Equal(gold + 1, game.save.Gold);
+
+        // Every line finished kills the monsters: the level is won, done and saved.
+        var solution = FillSolution("village01");
+        GameRun.Run(2f);
+        GameRun.Press(KeyCode.Return);
+        Assert.Equal(Game.StateID.MAP, GameRun.State());
+        var saved = JsonUtility.FromJson<Save>(GameRun.SavedJson());
+        Assert.True(saved.IsLevelDone("village01"));
+        Assert.Equal(gold + solution.GetLineToFindCount(), saved.Gold);
+    }
+
+    [Fact]
+    public void MonsterLevel_LosingAllLife_OffersRetry()
+    {
+        var game = GameRun.Boot(config: MonsterLevel);
+        HitsAlwaysLand("village01", critical: true);
+
+        foreach (var empty in new[] { new Vector2Int(0, 0), new Vector2Int(1, 0), new Vector2Int(3, 0) })
         {
-            var g = GridDataLoader.Load(Resources.Load<LevelContent>("Levels/" + name + "/content").levelDesign);
-            _out.WriteLine(name + " " + g.width + "x" + g.height);
-            for (int y = g.height - 1; y >= 0; y--)
+            Select(empty, SelectorInteraction.OK);
+            GameRun.Run(1f);
+        }
+        Assert.Equal(0, _life);
+        Assert.True(LooseMessageShown());
+
+        GameRun.Press(KeyCode.Return);
+        GameRun.Run(1f);
+        Assert.Equal(Game.StateID.LEVEL, GameRun.State());
+        Assert.False(LooseMessageShown());
+        Assert.Equal(CellStatus.Blank, game.levelState.GetStatus(0, 0));
+    }
+
+    [Fact]
+    public void ChestLevel_AnErrorCostsGold_TheWinPaysTheChest()
+    {
+        var game = GameRun.Boot(config: "level=village02\n");
+        int gold = game.save.Gold;
+
+        // (1,1) is empty: the first error costs 1 gold, the next one 2.
+        GameRun.Press(KeyCode.UpArrow, KeyCode.RightArrow, KeyCode.X);
+        GameRun.Run(1f);
+        Assert.Equal(CellStatus.CrossedLocked, game.levelState.GetStatus(1, 1));
+        Assert.Equal(gold - 1, game.save.Gold);
+        Select(new Vector2Int(3, 1), SelectorInteraction.OK);
+        GameRun.Run(1f);
+        Assert.Equal(gold - 3, game.save.Gold);
+
+        FillSolution("village02");
+        GameRun.Run(1f);
+        var saved = JsonUtility.FromJson<Save>(GameRun.SavedJson());
+        Assert.True(saved.IsLevelDone("village02"));
+        Assert.Equal(gold - 3 + Content("village02").chestGoldMax, saved.Gold);
+    }
+
+    [Fact]
+    public void LastLevel_TheWinPlaysTheEnding_WhichReturnsToTheMap()
+    {
+        // Continue to the map at the last waypoint; Return there starts its level.
+        GameRun.Boot(save: SaveJson(done: new[] { "village01", "village02", "village03" }, waypoint: 6));
+        GameRun.Press(KeyCode.Return);
+        GameRun.Run(2f);
+        GameRun.Press(KeyCode.Return);
+        GameRun.Run(2f);
+        Assert.Equal(Game.StateID.LEVEL, GameRun.State());
+
+        FillSolution("plain01");
+        GameRun.Run(2f);
+        GameRun.Press(KeyCode.Return);
+        GameRun.Run(1f);
+        Assert.Equal(Game.StateID.ENDING, GameRun.State());
+
+        GameRun.Press(KeyCode.Return);
+        GameRun.Run(1f);
+        Assert.Equal(Game.StateID.MAP, GameRun.State());
+    }
+
+    [Fact]
+    public void Monsters_DAndSRotateThem_TheFrontOneTakesTheHits()
+    {
+        GameRun.Boot(config: MonsterLevel);
+        var box = GameRun.Find<EnemyBoxes>().monsterView;
+
+        // The bottom row hurts the front monster.
+        Select(new Vector2Int(2, 0), SelectorInteraction.OK);
+        GameRun.Run(0.5f);
+        float hurt = box.hpFill1.fillAmount;
+        Assert.True(hurt < 1f);
+
+        // D: the last monster comes to the front, the hurt one to the second place.
+        GameRun.Press(KeyCode.D);
+        Assert.Equal(1f, box.hpFill1.fillAmount);
+        Assert.Equal(hurt, box.hpFill2.fillAmount);
+
+        // Now the next line hits the new front monster.
+        foreach (var x in new[] { 1, 2, 3 })
+        {
+            Select(new Vector2Int(x, 1), SelectorInteraction.OK);
+        }
+        GameRun.Run(0.5f);
+        Assert.True(box.hpFill1.fillAmount < 1f);
+        Assert.Equal(hurt, box.hpFill2.fillAmount);
+
+        // S: the front monster goes to the back, twice brings the hurt one to the back.
+        GameRun.Press(KeyCode.S);
+        Assert.Equal(hurt, box.hpFill1.fillAmount);
+        GameRun.Press(KeyCode.S);
+        Assert.Equal(hurt, box.hpFill3.fillAmount);
+    }
+
+    [Fact]
+    public void Drop_OnAFinishedLine_GoesIntoTheInventory()
+    {
+        var game = GameRun.Boot(config: MonsterLevel);
+        game.levelState.DropItem(ItemID.Thunder, 60f);
+
+        FillSolution("village01");
+        GameRun.Run(2f);
+
+        Assert.Equal(new[] { ItemID.Thunder }, Items(game));
+    }
+
+    [Fact]
+    public void Items_HeartsHeal_IceAbsorbsOneAttack()
+    {
+        var game = GameRun.Boot(config: MonsterLevel, save: SaveJson(items: new[] { ItemID.HeartHalf, ItemID.Heart, ItemID.Ice }));
+        HitsAlwaysLand("village01", critical: true);
+        int max = game.save.MaxLife;
+        int hit = 2 * CVarList.Get().monsterDamage;
+        Error(0, 0);
+        Error(1, 0);
+        Assert.Equal(max - 2 * hit, _life);
+
+        // The first item each time: the half heart heals 1, the heart 2.
+        GameRun.Press(KeyCode.I, KeyCode.Return);
+        Assert.Equal(max - 2 * hit + 1, _life);
+        GameRun.Press(KeyCode.I, KeyCode.Return);
+        Assert.Equal(max - 2 * hit + 3, _life);
+
+        // Ice: the next hit is absorbed, the one after lands.
+        GameRun.Press(KeyCode.I, KeyCode.Return);
+        Assert.Empty(Items(game));
+        Error(3, 0);
+        Assert.Equal(max - 2 * hit + 3, _life);
+        Error(4, 0);
+        Assert.Equal(max - 3 * hit + 3, _life);
+    }
+
+    [Fact]
+    public void Items_FireHintsTheChosenLines_ThunderRevealsTheChosenZone()
+    {
+        var game = GameRun.Boot(config: MonsterLevel, save: SaveJson(items: new[] { ItemID.Fire, ItemID.Thunder }));
+        var level = game.levelState;
+        var solution = LevelSolution.Of("village01");
+
+        // Fire waits for its target: the cursor's cell, bottom-left. It hints the good cells of
+        // that row and column.
+        GameRun.Press(KeyCode.I, KeyCode.Return);
+        Assert.Equal(new[] { ItemID.Fire, ItemID.Thunder }, Items(game));
+        GameRun.Press(KeyCode.X);
+        Assert.Equal(new[] { ItemID.Thunder }, Items(game));
+        var expected = new List<Vector2Int>();
+        for (int i = 0; i < 5; i++)
+        {
+            if (solution.IsGoodCell(0, i)) expected.Add(new Vector2Int(0, i));
+            if (i > 0 && solution.IsGoodCell(i, 0)) expected.Add(new Vector2Int(i, 0));
+        }
+        Assert.Equal(expected.OrderBy(c => c.x).ThenBy(c => c.y), FireHints().OrderBy(c => c.x).ThenBy(c => c.y));
+
+        // Thunder on (1,1) reveals the 3x3 zone around it.
+        GameRun.Press(KeyCode.I, KeyCode.Return, KeyCode.RightArrow, KeyCode.UpArrow, KeyCode.X);
+        Assert.Empty(Items(game));
+        for (int x = 0; x < 3; x++)
+        {
+            for (int y = 0; y < 3; y++)
             {
-                var s = "";
-                for (int x = 0; x < g.width; x++) s += g.cells[x, y] ? "#" : ".";
-                _out.WriteLine(s);
+                Assert.Equal(solution.IsGoodCell(x, y) ? CellStatus.Filled : CellStatus.CrossedLocked, level.GetStatus(x, y));
             }
         }
+        Assert.Equal(CellStatus.Blank, level.GetStatus(3, 3));
+    }
+
+    [Fact]
+    public void Pause_ResumeRetryBackToMapAndQuitToTitle()
+    {
+        // The map waypoint saved is village02's, to start a level from the map.
+        var game = GameRun.Boot(config: MonsterLevel, save: SaveJson(done: new[] { "village01" }, waypoint: 2));
+
+        // The pause menu: Resume, Retry, Back to map, Quit.
+        GameRun.Press(KeyCode.Escape);
+        Assert.True(GameRun.Visible<ViewPause>());
+        Assert.Equal(0f, Time.timeScale);
+        GameRun.Press(KeyCode.Return);
+        Assert.False(GameRun.Visible<ViewPause>());
+        Assert.Equal(1f, Time.timeScale);
+
+        // Retry starts the level again: the cell filled is blank again.
+        Select(new Vector2Int(2, 0), SelectorInteraction.OK);
+        GameRun.Press(KeyCode.Escape, KeyCode.DownArrow, KeyCode.Return);
+        GameRun.Run(1f);
+        Assert.Equal(Game.StateID.LEVEL, GameRun.State());
+        Assert.Equal(CellStatus.Blank, game.levelState.GetStatus(2, 0));
+
+        GameRun.Press(KeyCode.Escape, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.Return);
+        GameRun.Run(1f);
+        Assert.Equal(Game.StateID.MAP, GameRun.State());
+
+        // Back in a level from the map, Quit goes to the title.
+        GameRun.Press(KeyCode.Return);
+        GameRun.Run(2f);
+        Assert.Equal(Game.StateID.LEVEL, GameRun.State());
+        GameRun.Press(KeyCode.Escape, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.Return);
+        GameRun.Run(1f);
+        Assert.Equal(Game.StateID.TITLE, GameRun.State());
+    }
+
+    [Fact]
+    public void Music_NPlaysTheNextTrack_MMutesAndTheMuteIsKept()
+    {
+        var game = GameRun.Boot(config: MonsterLevel);
+        var music = MusicManager.Get();
+        var track = music.CurrentMusic;
+
+        GameRun.Press(KeyCode.N);
+        Assert.NotEqual(track, music.CurrentMusic);
+        Assert.Equal(game.musics.GetNextMusic(track), music.CurrentMusic);
+
+        GameRun.Press(KeyCode.M);
+        Assert.True(music.GetComponent<AudioSource>().mute);
+        Assert.Equal(0, PlayerPrefs.GetInt("enableLevelMusic", 1));
+
+        // The player saves PlayerPrefs when it quits; started again (unmuted, as a new process
+        // starts), the level music is muted.
+        PlayerPrefs.Save();
+        GameStateLevel.s_isLevelMusicMuted.value = false;
+        GameRun.Restart();
+        Assert.Equal(Game.StateID.LEVEL, GameRun.State());
+        Assert.True(MusicManager.Get().GetComponent<AudioSource>().mute);
+    }
+
+    // The level rules these jobs rest on
+
+    [Fact]
+    public void Grid_TheFirstCellOfADragPicksTheInteraction_ALockedCrossNeverChanges()
+    {
+        var level = GameRun.Boot(config: MonsterLevel).levelState;
+        var a = new Vector2Int(0, 2);
+        var b = new Vector2Int(1, 2);
+        var c = new Vector2Int(2, 2);
+
+        // A fill drag that starts on a cross clears crosses and fills nothing.
+        Select(a, SelectorInteraction.Cancel);
+        Select(b, SelectorInteraction.Cancel, false);
+        Select(a, SelectorInteraction.OK);
+        Select(b, SelectorInteraction.OK, false);
+        Select(c, SelectorInteraction.OK, false);
+        Assert.Equal(new[] { CellStatus.Blank, CellStatus.Blank, CellStatus.Blank }, new[] { level.GetStatus(0, 2), level.GetStatus(1, 2), level.GetStatus(2, 2) });
+
+        // A fill drag from a blank cell leaves crosses; a cross drag from a filled cell leaves fills.
+        Select(b, SelectorInteraction.Cancel);
+        Select(a, SelectorInteraction.OK);
+        Select(b, SelectorInteraction.OK, false);
+        Select(a, SelectorInteraction.Cancel);
+        Select(c, SelectorInteraction.Cancel, false);
+        Assert.Equal(new[] { CellStatus.Filled, CellStatus.Crossed, CellStatus.Crossed }, new[] { level.GetStatus(0, 2), level.GetStatus(1, 2), level.GetStatus(2, 2) });
+
+        // An error's locked cross takes no fill, no cross, and no clearing drag passing over it.
+        var locked = new Vector2Int(0, 0);
+        Error(locked.x, locked.y);
+        Select(locked, SelectorInteraction.OK);
+        Select(locked, SelectorInteraction.Cancel);
+        Select(new Vector2Int(1, 0), SelectorInteraction.Cancel);
+        Select(new Vector2Int(1, 0), SelectorInteraction.OK);
+        Select(locked, SelectorInteraction.OK, false);
+        Assert.Equal(CellStatus.CrossedLocked, level.GetStatus(0, 0));
+    }
+
+    [Fact]
+    public void Lines_ACellFinishingARowAndAColumnHitsTwice()
+    {
+        var game = GameRun.Boot(config: MonsterLevel);
+        foreach (var y in new[] { 1, 2, 3 })
+        {
+            Select(new Vector2Int(2, y), SelectorInteraction.OK);
+        }
+        int gold = game.save.Gold;
+
+        // (2,0) is the bottom row's one cell and the last of its column.
+        Select(new Vector2Int(2, 0), SelectorInteraction.OK);
+        Assert.Equal(gold + 2, game.save.Gold);
+    }
+
+    [Fact]
+    public void Monsters_AttackWhenTheirTimerFills()
+    {
+        var game = GameRun.Boot(config: MonsterLevel);
+        HitsAlwaysLand("village01", critical: false);
+
+        GameRun.Run(5f);
+        Assert.Equal(game.save.MaxLife, _life);
+        GameRun.Run(4f);
+        Assert.True(_life < game.save.MaxLife);
+    }
+
+    [Fact]
+    public void Monsters_WhenTheFrontOneDies_ALivingOneComesToTheFront()
+    {
+        GameRun.Boot(config: MonsterLevel);
+        var box = GameRun.Find<EnemyBoxes>().monsterView;
+
+        // Four lines (the front monster's four lives): rows 0, 1, 4 and 3, which finish no column.
+        foreach (var y in new[] { 0, 1, 4, 3 })
+        {
+            FillRow("village01", y);
+        }
+        GameRun.Run(0.5f);
+        Assert.Equal(1f, box.hpFill1.fillAmount);
+        Assert.Contains(0f, new[] { box.hpFill2.fillAmount, box.hpFill3.fillAmount });
+    }
+
+    [Fact]
+    public void Boss_HitsAreAlwaysCritical()
+    {
+        var game = GameRun.Boot(config: "level=plain01\n");
+        FollowLife();
+
+        // The boss's projectile lands once its flight is over.
+        Select(new Vector2Int(0, 0), SelectorInteraction.OK);
+        GameRun.Run(1.5f);
+        Assert.Equal(game.save.MaxLife - 2 * CVarList.Get().monsterDamage, _life);
+    }
+
+    [Fact]
+    public void ChestLevel_AlreadyDone_PaysTheSmallerReward()
+    {
+        var game = GameRun.Boot(config: "level=village02\n", save: SaveJson(done: new[] { "village02" }));
+        int gold = game.save.Gold;
+
+        FillSolution("village02");
+        Assert.Equal(gold + Content("village02").chestGoldMin, game.save.Gold);
+    }
+
+    [Fact]
+    public void ChestLevel_RefusesHeartsAndIce_TakesThunder()
+    {
+        var game = GameRun.Boot(config: "level=village02\n", save: SaveJson(items: new[] { ItemID.Heart, ItemID.Ice, ItemID.Thunder }));
+
+        GameRun.Press(KeyCode.I, KeyCode.Return);
+        Assert.True(GameRun.Visible<InventoryView>());
+        GameRun.Press(KeyCode.DownArrow, KeyCode.Return);
+        Assert.True(GameRun.Visible<InventoryView>());
+        GameRun.Press(KeyCode.DownArrow, KeyCode.Return);
+        Assert.False(GameRun.Visible<InventoryView>());
+
+        GameRun.Press(KeyCode.X);
+        Assert.Equal(new[] { ItemID.Heart, ItemID.Ice }, Items(game));
+    }
+
+    [Fact]
+    public void Items_CancellingAnAimedItemKeepsIt_ThunderOnACornerStaysInTheGrid()
+    {
+        var game = GameRun.Boot(config: MonsterLevel, save: SaveJson(items: new[] { ItemID.Fire, ItemID.Thunder }));
+        var level = game.levelState;
+
+        // C cancels the aimed Fire: it stays, and the next C crosses as usual.
+        GameRun.Press(KeyCode.I, KeyCode.Return, KeyCode.C);
+        Assert.Equal(new[] { ItemID.Fire, ItemID.Thunder }, Items(game));
+        Assert.Equal(CellStatus.Blank, level.GetStatus(0, 0));
+        GameRun.Press(KeyCode.C);
+        Assert.Equal(CellStatus.Crossed, level.GetStatus(0, 0));
+
+        // Thunder on the bottom-left corner reveals the 2x2 part of its zone inside the grid.
+        GameRun.Press(KeyCode.I, KeyCode.DownArrow, KeyCode.Return, KeyCode.X);
+        Assert.Equal(new[] { ItemID.Fire }, Items(game));
+        var solution = LevelSolution.Of("village01");
+        for (int x = 0; x < 3; x++)
+        {
+            for (int y = 0; y < 3; y++)
+            {
+                var expected = x == 2 || y == 2 ? CellStatus.Blank : solution.IsGoodCell(x, y) ? CellStatus.Filled : CellStatus.CrossedLocked;
+                Assert.Equal(expected, level.GetStatus(x, y));
+            }
+        }
+    }
+
+    // Helpers
+
+    /// <summary>The level's data asset, the one the loaded level uses.</summary>
+    static LevelContent Content(string level)
+    {
+        return Resources.Load<LevelContent>("Levels/" + level + "/content");
+    }
+
+    /// <summary>Follows the player's life through the game's PlayerLifeChangedEvent.</summary>
+    void FollowLife()
+    {
+        _life = Game.Get().save.MaxLife;
+        TORVAVIO.EventDispatcher.global.AddListener<PlayerLifeChangedEvent>(e => _life = e.life);
+    }
+
+    /// <summary>
+    /// The level's hits never miss, and are all critical or none, so the life a hit takes is known.
+    /// </summary>
+    void HitsAlwaysLand(string level, bool critical)
+    {
+        var content = Content(level);
+        content.useDefaultHitChances = false;
+        content.missChance = 0f;
+        content.criticalChance = critical ? 1f : 0f;
+        FollowLife();
+    }
+
+    static void Select(Vector2Int cell, SelectorInteraction interaction, bool isFirst = true)
+    {
+        Game.Get().levelState.SelectCell(cell, interaction, isFirst);
+    }
+
+    /// <summary>A wrong fill, then the time for the monster's attack to land.</summary>
+    static void Error(int x, int y)
+    {
+        Select(new Vector2Int(x, y), SelectorInteraction.OK);
+        GameRun.Run(1f);
+    }
+
+    /// <summary>Fills, at once, every cell of the picture still blank, as the selector does.</summary>
+    static GridData FillSolution(string level)
+    {
+        var solution = LevelSolution.Of(level);
+        foreach (var cell in LevelSolution.Cells(solution, true).Where(c => Game.Get().levelState.GetStatus(c.x, c.y) == CellStatus.Blank))
+        {
+            Select(cell, SelectorInteraction.OK);
+        }
+        return solution;
+    }
+
+    static void FillRow(string level, int y)
+    {
+        foreach (var cell in LevelSolution.Cells(LevelSolution.Of(level), true).Where(c => c.y == y))
+        {
+            Select(cell, SelectorInteraction.OK);
+        }
+    }
+
+    static ItemID[] Items(Game game)
+    {
+        var inventory = game.save.GetInventoryCopy();
+        return Enumerable.Range(0, inventory.ItemCount).Select(inventory.GetAt).ToArray();
+    }
+
+    /// <summary>A save as the game writes it: a hero, the levels done, the inventory, the waypoint.</summary>
+    static string SaveJson(string[] done = null, ItemID[] items = null, int waypoint = 0)
+    {
+        var levels = (done ?? new string[0]).Select(id => "{\"id\":\"" + id + "\",\"done\":true,\"rank\":0}");
+        var itemIds = (items ?? new ItemID[0]).Select(i => ((int)i).ToString());
+        return "{\"version\":2,\"gender\":1,\"levels\":[" + string.Join(",", levels) + "],\"items\":{\"_items\":[" + string.Join(",", itemIds) +
+            "],\"_capacity\":5},\"numMaxLifeItems\":0,\"rewards\":[],\"map\":{\"currentWaypointIndex\":" + waypoint + "},\"gold\":10}";
+    }
+
+    static bool LooseMessageShown()
+    {
+        var message = GameRun.Find<MessageLooseView>();
+        return message != null && message.gameObject.activeInHierarchy;
+    }
+
+    /// <summary>The cells the fire hint effects play on.</summary>
+    static List<Vector2Int> FireHints()
+    {
+        var grid = GameRun.Find<SpriteGridView>();
+        var cells = new List<Vector2Int>();
+        foreach (Transform fx in grid.rootFx)
+        {
+            if (fx.name.StartsWith(grid.fireHintAnimPrefab.name))
+            {
+                for (int x = 0; x < grid.Size.x; x++)
+                {
+                    for (int y = 0; y < grid.Size.y; y++)
+                    {
+                        if (Vector2.Distance(grid.GetCellCenter(x, y), fx.position) < 0.01f)
+                        {
+                            cells.Add(new Vector2Int(x, y));
+                        }
+                    }
+                }
+            }
+        }
+        return cells;
     }
 }
