@@ -108,4 +108,14 @@ public static class GameRun
         var path = Path.Combine(DataPath, "save.json");
         return File.Exists(path) ? File.ReadAllText(path) : null;
     }
+
+    /// <summary>A save as the game writes it: a hero, the levels done, the inventory, the waypoint, rewards, gold.</summary>
+    public static string SaveJson(string[] done = null, ItemID[] items = null, int waypoint = 0, ItemID[] rewards = null, int gold = 10)
+    {
+        var levels = (done ?? new string[0]).Select(id => "{\"id\":\"" + id + "\",\"done\":true,\"rank\":0}");
+        var itemIds = (items ?? new ItemID[0]).Select(i => ((int)i).ToString());
+        var rewardIds = (rewards ?? new ItemID[0]).Select(i => ((int)i).ToString());
+        return "{\"version\":2,\"gender\":1,\"levels\":[" + string.Join(",", levels) + "],\"items\":{\"_items\":[" + string.Join(",", itemIds) +
+            "],\"_capacity\":5},\"numMaxLifeItems\":0,\"rewards\":[" + string.Join(",", rewardIds) + "],\"map\":{\"currentWaypointIndex\":" + waypoint + "},\"gold\":" + gold + "}";
+    }
 }

@@ -36,7 +36,7 @@ public class LevelJobTests
         Assert.Equal(gold + 1, game.save.Gold);
 
         // Every line finished kills the monsters: the level is won, done and saved.
-        var solution = FillSolution("village01");
+        var solution = LevelSolution.Fill("village01");
         GameRun.Run(2f);
         GameRun.Press(KeyCode.Return);
         Assert.Equal(Game.StateID.MAP, GameRun.State());
@@ -81,7 +81,7 @@ public class LevelJobTests
         GameRun.Run(1f);
         Assert.Equal(gold - 3, game.save.Gold);
 
-        FillSolution("village02");
+        LevelSolution.Fill("village02");
         GameRun.Run(1f);
         var saved = JsonUtility.FromJson<Save>(GameRun.SavedJson());
         Assert.True(saved.IsLevelDone("village02"));
@@ -92,14 +92,14 @@ public class LevelJobTests
     public void LastLevel_TheWinPlaysTheEnding_WhichReturnsToTheMap()
     {
         // Continue to the map at the last waypoint; Return there starts its level.
-        GameRun.Boot(save: SaveJson(done: new[] { "village01", "village02", "village03" }, waypoint: 6));
+        GameRun.Boot(save: GameRun.SaveJson(done: new[] { "village01", "village02", "village03" }, waypoint: 6));
         GameRun.Press(KeyCode.Return);
         GameRun.Run(2f);
         GameRun.Press(KeyCode.Return);
         GameRun.Run(2f);
         Assert.Equal(Game.StateID.LEVEL, GameRun.State());
 
-        FillSolution("plain01");
+        LevelSolution.Fill("plain01");
         GameRun.Run(2f);
         GameRun.Press(KeyCode.Return);
         GameRun.Run(1f);
@@ -149,7 +149,7 @@ public class LevelJobTests
         var game = GameRun.Boot(config: MonsterLevel);
         game.levelState.DropItem(ItemID.Thunder, 60f);
 
-        FillSolution("village01");
+        LevelSolution.Fill("village01");
         GameRun.Run(2f);
 
         Assert.Equal(new[] { ItemID.Thunder }, Items(game));
@@ -158,7 +158,7 @@ public class LevelJobTests
     [Fact]
     public void Items_HeartsHeal_IceAbsorbsOneAttack()
     {
-        var game = GameRun.Boot(config: MonsterLevel, save: SaveJson(items: new[] { ItemID.HeartHalf, ItemID.Heart, ItemID.Ice }));
+        var game = GameRun.Boot(config: MonsterLevel, save: GameRun.SaveJson(items: new[] { ItemID.HeartHalf, ItemID.Heart, ItemID.Ice }));
         HitsAlwaysLand("village01", critical: true);
         int max = game.save.MaxLife;
         int hit = 2 * CVarList.Get().monsterDamage;
@@ -184,7 +184,7 @@ public class LevelJobTests
     [Fact]
     public void Items_FireHintsTheChosenLines_ThunderRevealsTheChosenZone()
     {
-        var game = GameRun.Boot(config: MonsterLevel, save: SaveJson(items: new[] { ItemID.Fire, ItemID.Thunder }));
+        var game = GameRun.Boot(config: MonsterLevel, save: GameRun.SaveJson(items: new[] { ItemID.Fire, ItemID.Thunder }));
         var level = game.levelState;
         var solution = LevelSolution.Of("village01");
 
@@ -219,7 +219,7 @@ public class LevelJobTests
     public void Pause_ResumeRetryBackToMapAndQuitToTitle()
     {
         // The map waypoint saved is village02's, to start a level from the map.
-        var game = GameRun.Boot(config: MonsterLevel, save: SaveJson(done: new[] { "village01" }, waypoint: 2));
+        var game = GameRun.Boot(config: MonsterLevel, save: GameRun.SaveJson(done: new[] { "village01" }, waypoint: 2));
 
         // The pause menu: Resume, Retry, Back to map, Quit.
         GameRun.Press(KeyCode.Escape);
@@ -368,17 +368,17 @@ public class LevelJobTests
     [Fact]
     public void ChestLevel_AlreadyDone_PaysTheSmallerReward()
     {
-        var game = GameRun.Boot(config: "level=village02\n", save: SaveJson(done: new[] { "village02" }));
+        var game = GameRun.Boot(config: "level=village02\n", save: GameRun.SaveJson(done: new[] { "village02" }));
         int gold = game.save.Gold;
 
-        FillSolution("village02");
+        LevelSolution.Fill("village02");
         Assert.Equal(gold + Content("village02").chestGoldMin, game.save.Gold);
     }
 
     [Fact]
     public void ChestLevel_RefusesHeartsAndIce_TakesThunder()
     {
-        var game = GameRun.Boot(config: "level=village02\n", save: SaveJson(items: new[] { ItemID.Heart, ItemID.Ice, ItemID.Thunder }));
+        var game = GameRun.Boot(config: "level=village02\n", save: GameRun.SaveJson(items: new[] { ItemID.Heart, ItemID.Ice, ItemID.Thunder }));
 
         GameRun.Press(KeyCode.I, KeyCode.Return);
         Assert.True(GameRun.Visible<InventoryView>());
@@ -394,7 +394,7 @@ public class LevelJobTests
     [Fact]
     public void Items_CancellingAnAimedItemKeepsIt_ThunderOnACornerStaysInTheGrid()
     {
-        var game = GameRun.Boot(config: MonsterLevel, save: SaveJson(items: new[] { ItemID.Fire, ItemID.Thunder }));
+        var game = GameRun.Boot(config: MonsterLevel, save: GameRun.SaveJson(items: new[] { ItemID.Fire, ItemID.Thunder }));
         var level = game.levelState;
 
         // C cancels the aimed Fire: it stays, and the next C crosses as usual.
@@ -457,17 +457,6 @@ public class LevelJobTests
         GameRun.Run(1f);
     }
 
-    /// <summary>Fills, at once, every cell of the picture still blank, as the selector does.</summary>
-    static GridData FillSolution(string level)
-    {
-        var solution = LevelSolution.Of(level);
-        foreach (var cell in LevelSolution.Cells(solution, true).Where(c => Game.Get().levelState.GetStatus(c.x, c.y) == CellStatus.Blank))
-        {
-            Select(cell, SelectorInteraction.OK);
-        }
-        return solution;
-    }
-
     static void FillRow(string level, int y)
     {
         foreach (var cell in LevelSolution.Cells(LevelSolution.Of(level), true).Where(c => c.y == y))
@@ -480,15 +469,6 @@ public class LevelJobTests
     {
         var inventory = game.save.GetInventoryCopy();
         return Enumerable.Range(0, inventory.ItemCount).Select(inventory.GetAt).ToArray();
-    }
-
-    /// <summary>A save as the game writes it: a hero, the levels done, the inventory, the waypoint.</summary>
-    static string SaveJson(string[] done = null, ItemID[] items = null, int waypoint = 0)
-    {
-        var levels = (done ?? new string[0]).Select(id => "{\"id\":\"" + id + "\",\"done\":true,\"rank\":0}");
-        var itemIds = (items ?? new ItemID[0]).Select(i => ((int)i).ToString());
-        return "{\"version\":2,\"gender\":1,\"levels\":[" + string.Join(",", levels) + "],\"items\":{\"_items\":[" + string.Join(",", itemIds) +
-            "],\"_capacity\":5},\"numMaxLifeItems\":0,\"rewards\":[],\"map\":{\"currentWaypointIndex\":" + waypoint + "},\"gold\":10}";
     }
 
     static bool LooseMessageShown()

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>A level's solution, read by the game's own loader from the level's design.</summary>
@@ -24,13 +25,14 @@ public static class LevelSolution
         }
     }
 
-    /// <summary>Fills every cell of the picture, as the grid selector does, a game second apart.</summary>
-    public static void Solve(string levelName)
+    /// <summary>Fills, at once, every cell of the picture still blank, as the selector does.</summary>
+    public static GridData Fill(string levelName)
     {
-        foreach (var cell in Cells(Of(levelName), true))
+        var solution = Of(levelName);
+        foreach (var cell in Cells(solution, true).Where(c => Game.Get().levelState.GetStatus(c.x, c.y) == CellStatus.Blank))
         {
             Game.Get().levelState.SelectCell(cell, SelectorInteraction.OK, true);
-            GameRun.Run(1f);
         }
+        return solution;
     }
 }

@@ -5,14 +5,6 @@ using Xunit;
 /// <summary>Jobs 5, 6, 15, 16 and 17: walking the map, launching a level, quests, teleporters, the shop.</summary>
 public class MapJobTests
 {
-    /// <summary>A saved hero at a waypoint, the levels named done.</summary>
-    static string SaveAt(int waypoint, string items = "", string rewards = "", int gold = 20, params string[] done)
-    {
-        var levels = string.Join(",", done.Select(id => "{\"id\":\"" + id + "\",\"done\":true,\"rank\":0}"));
-        return "{\"version\":2,\"gender\":1,\"levels\":[" + levels + "],\"items\":{\"_items\":[" + items + "],\"_capacity\":5},"
-            + "\"numMaxLifeItems\":0,\"rewards\":[" + rewards + "],\"map\":{\"currentWaypointIndex\":" + waypoint + "},\"gold\":" + gold + "}";
-    }
-
     static void ContinueToMap(string save)
     {
         GameRun.Boot(save: save);
@@ -29,7 +21,7 @@ public class MapJobTests
     [Fact]
     public void Walk_ArrowsFollowTheLinksToAWalkableWaypoint_ALockedOneIsNotReached()
     {
-        ContinueToMap(SaveAt(0));
+        ContinueToMap(GameRun.SaveJson());
         var map = GameRun.Find<ViewMap>();
         GameRun.Press(KeyCode.RightArrow);
         GameRun.Run(2f);
@@ -43,7 +35,7 @@ public class MapJobTests
     [Fact]
     public void LaunchLevel_PlaysItsIntroDialogueThenStartsTheLevel()
     {
-        ContinueToMap(SaveAt(1));
+        ContinueToMap(GameRun.SaveJson(waypoint: 1));
         GameRun.Press(KeyCode.Return);
         Assert.True(GameRun.Visible<DialogView>());
         Assert.NotEqual(Game.StateID.LEVEL, GameRun.State());
@@ -56,7 +48,7 @@ public class MapJobTests
 
     static void AcceptQuest()
     {
-        ContinueToMap(SaveAt(4, done: new[] { "village01", "village02" }));
+        ContinueToMap(GameRun.SaveJson(new[] { "village01", "village02" }, waypoint: 4));
         GameRun.Press(KeyCode.Return, KeyCode.Return, KeyCode.Return);
         Assert.True(GameRun.Visible<PopupQuest>());
         GameRun.Press(KeyCode.Return);
@@ -80,7 +72,7 @@ public class MapJobTests
     public void Quest_SolvedWithoutErrors_PaysTheRewardBackOnTheMap()
     {
         AcceptQuest();
-        LevelSolution.Solve("village03");
+        LevelSolution.Fill("village03");
         GameRun.Run(3f);
         int goldBefore = Game.Get().save.Gold;
         for (int i = 0; i < 20 && GameRun.State() != Game.StateID.MAP; i++)
@@ -97,7 +89,7 @@ public class MapJobTests
     [Fact]
     public void Teleport_FromTheVillageToThePlain()
     {
-        ContinueToMap(SaveAt(0, done: new[] { "village01", "village02" }));
+        ContinueToMap(GameRun.SaveJson(new[] { "village01", "village02" }));
         GameRun.Press(KeyCode.Return);
         Assert.True(GameRun.Visible<PopupTeleport>());
         GameRun.Press(KeyCode.DownArrow, KeyCode.Return);
@@ -108,7 +100,7 @@ public class MapJobTests
     [Fact]
     public void Shop_BuySellRewardAndExtraHeart_RefusedWhenFullOrPoor()
     {
-        ContinueToMap(SaveAt(3, items: "2,2,2,2", rewards: "3", gold: 35, done: new[] { "village01", "village02" }));
+        ContinueToMap(GameRun.SaveJson(new[] { "village01", "village02" }, new[] { ItemID.Heart, ItemID.Heart, ItemID.Heart, ItemID.Heart }, 3, new[] { ItemID.Ice }, 35));
         GameRun.Press(KeyCode.Return);
         GameRun.Run(1f);
         Assert.True(GameRun.Visible<ShopView>());

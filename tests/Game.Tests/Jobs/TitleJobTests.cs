@@ -61,7 +61,7 @@ public class TitleJobTests
     [Fact]
     public void Continue_WithASavedHero_PlayGoesToTheMapAtTheSavedWaypoint()
     {
-        GameRun.Boot(save: "{\"version\":2,\"gender\":1,\"levels\":[{\"id\":\"village01\",\"done\":true,\"rank\":0}],\"items\":{\"_items\":[],\"_capacity\":5},\"numMaxLifeItems\":0,\"rewards\":[],\"map\":{\"currentWaypointIndex\":2},\"gold\":20}");
+        GameRun.Boot(save: GameRun.SaveJson(new[] { "village01" }, waypoint: 2));
         GameRun.Press(KeyCode.Return);
         GameRun.Run(2f);
         Assert.Equal(Game.StateID.MAP, GameRun.State());
