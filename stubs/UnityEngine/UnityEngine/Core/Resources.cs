@@ -175,46 +175,20 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// The asset's class: the requested one when it is concrete; otherwise the class named by an "m_Script" key
-        /// (as Unity's asset files name their script), or else the one ScriptableObject class whose serialized fields hold all the keys.
+        /// The asset's class: the requested one when it is concrete; otherwise the class named by the "m_Script" key,
+        /// as Unity's asset files name their script.
         /// </summary>
         private static Type AssetType(JObject json, Type requested, string path)
         {
             if (typeof(ScriptableObject).IsAssignableFrom(requested) && !requested.IsAbstract && requested != typeof(ScriptableObject))
                 return requested;
             var script = json.Value<string>("m_Script");
-            var candidates = new List<Type>();
             foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
             {
-                Type[] types;
-                try
-                {
-                    types = assembly.GetTypes();
-                }
-                catch (System.Reflection.ReflectionTypeLoadException e)
-                {
-                    types = Array.FindAll(e.Types, t => t != null);
-                }
-                foreach (var type in types)
-                {
-                    if (!typeof(ScriptableObject).IsAssignableFrom(type) || type.IsAbstract || type.IsGenericTypeDefinition || !requested.IsAssignableFrom(type))
-                        continue;
-                    if (script != null)
-                    {
-                        if (type.Name == script || type.FullName == script)
-                            return type;
-                        continue;
-                    }
-                    var names = new HashSet<string>(FieldRules.Fields(type).ConvertAll(f => f.Name));
-                    bool all = true;
-                    foreach (var property in json.Properties())
-                        all &= names.Contains(property.Name);
-                    if (all)
-                        candidates.Add(type);
-                }
+                var type = assembly.GetType(script ?? "");
+                if (type != null && typeof(ScriptableObject).IsAssignableFrom(type) && requested.IsAssignableFrom(type))
+                    return type;
             }
-            if (candidates.Count == 1)
-                return candidates[0];
             Debug.LogError("Resources: cannot tell the class of the asset '" + path + "' (give it an \"m_Script\" key).");
             return null;
         }
