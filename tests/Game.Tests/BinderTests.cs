@@ -16,7 +16,7 @@ public class BinderTests
     }
 
     [Fact]
-    public void Inject_fills_the_fields_whose_exact_type_is_bound_and_reports_the_others()
+    public void Inject_FillsTheFieldsWhoseExactTypeIsBoundAndReportsTheOthers()
     {
         var binder = new Binder();
         var service = new Service();
@@ -45,7 +45,7 @@ public class BinderTests
     }
 
     [Fact]
-    public void A_new_binding_replaces_the_old_one_which_can_no_longer_unregister_it()
+    public void ANewBindingReplacesTheOldOneWhichCanNoLongerUnregisterIt()
     {
         var binder = new Binder();
         var first = new Service();

@@ -22,7 +22,7 @@ public class DropTests
     }
 
     [Fact]
-    public void Rates_pick_from_the_first_entry_of_the_biome_and_give_None_for_a_biome_without_one()
+    public void Rates_PickFromTheFirstEntryOfTheBiomeAndGiveNoneForABiomeWithoutOne()
     {
         var rates = Rates(
             Drops(BiomeID.Village, (ItemID.Heart, 1f)),
@@ -34,7 +34,7 @@ public class DropTests
     }
 
     [Fact]
-    public void Rates_pick_items_in_proportion_to_their_weights()
+    public void Rates_PickItemsInProportionToTheirWeights()
     {
         var rates = Rates(Drops(BiomeID.Village, (ItemID.Heart, 1f), (ItemID.Ice, 3f)));
         Random.InitState(8);
@@ -95,7 +95,7 @@ public class DropTests
     }
 
     [Fact]
-    public void Drops_come_after_the_grace_delay_then_not_while_one_lives_and_stop_at_the_maximum()
+    public void Drops_ComeAfterTheGraceDelayThenNotWhileOneLivesAndStopAtTheMaximum()
     {
         var handler = RunDrops(BiomeID.Village, 30f);
 
@@ -109,7 +109,7 @@ public class DropTests
     }
 
     [Fact]
-    public void Nothing_drops_while_dropping_is_not_allowed_or_the_biome_has_no_drops()
+    public void Nothing_DropsWhileDroppingIsNotAllowedOrTheBiomeHasNoDrops()
     {
         Assert.Empty(RunDrops(BiomeID.Village, 30f, canDrop: false).drops);
         Assert.Empty(RunDrops(BiomeID.Forest, 30f).drops);

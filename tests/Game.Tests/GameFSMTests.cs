@@ -65,13 +65,13 @@ public class GameFSMTests
     }
 
     [Fact]
-    public void The_first_state_loads_and_enters_without_waiting_for_a_transition()
+    public void TheFirstStateLoadsAndEntersWithoutWaitingForATransition()
     {
         Assert.Equal(new[] { "A.Load", "A.Enter" }, _log);
     }
 
     [Fact]
-    public void A_switch_exits_at_once_then_loads_behind_the_transition_and_swaps_a_frame_after_the_load()
+    public void ASwitchExitsAtOnceThenLoadsBehindTheTransitionAndSwapsAFrameAfterTheLoad()
     {
         _log.Clear();
 
@@ -89,7 +89,7 @@ public class GameFSMTests
     }
 
     [Fact]
-    public void Playing_the_current_state_again_reloads_it_and_it_is_not_updated_until_entered_again()
+    public void Playing_TheCurrentStateAgainReloadsItAndItIsNotUpdatedUntilEnteredAgain()
     {
         _log.Clear();
         _transition.shown = true;

@@ -6,7 +6,7 @@ using Xunit;
 public class GridDataLoaderTests
 {
     [Fact]
-    public void A_texture_gives_a_grid_of_its_size_where_red_under_half_is_filled_and_row_0_is_the_bottom()
+    public void ATextureGivesAGridOfItsSizeWhereRedUnderHalfIsFilledAndRow0IsTheBottom()
     {
         var white = Color.white;
         var texture = new Texture2D(3, 2);
@@ -24,7 +24,7 @@ public class GridDataLoaderTests
     }
 
     [Fact]
-    public void A_text_file_gives_its_size_on_line_2_and_its_rows_from_line_4()
+    public void ATextFileGivesItsSizeOnLine2AndItsRowsFromLine4()
     {
         var grid = LoadText("picross", "size", "3 2", "cells", "# . #", ". # .");
 
@@ -34,7 +34,7 @@ public class GridDataLoaderTests
     }
 
     [Fact]
-    public void A_short_row_in_a_text_file_is_an_error_and_stops_the_reading()
+    public void AShortRowInATextFileIsAnErrorAndStopsTheReading()
     {
         var errors = new List<string>();
         var previousLog = Host.log;

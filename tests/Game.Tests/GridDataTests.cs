@@ -29,7 +29,7 @@ public class GridDataTests
     }
 
     [Fact]
-    public void Groups_are_runs_of_filled_cells_with_an_exclusive_end()
+    public void Groups_AreRunsOfFilledCellsWithAnExclusiveEnd()
     {
         var grid = Sample();
         var groups = new List<Range>();
@@ -45,7 +45,7 @@ public class GridDataTests
     }
 
     [Fact]
-    public void Find_gives_the_index_of_the_group_holding_the_cell_or_minus_one()
+    public void Find_GivesTheIndexOfTheGroupHoldingTheCellOrMinusOne()
     {
         var grid = Sample();
 
@@ -59,7 +59,7 @@ public class GridDataTests
     }
 
     [Fact]
-    public void A_line_is_finished_once_each_of_its_groups_is_marked_once()
+    public void ALineIsFinishedOnceEachOfItsGroupsIsMarkedOnce()
     {
         var grid = Sample();
 
@@ -78,7 +78,7 @@ public class GridDataTests
     }
 
     [Fact]
-    public void Empty_lines_are_finished_from_the_start_and_not_counted_as_lines_to_find()
+    public void Empty_LinesAreFinishedFromTheStartAndNotCountedAsLinesToFind()
     {
         var grid = Sample();
 

@@ -3,7 +3,7 @@ using Xunit;
 public class InventoryListTests
 {
     [Fact]
-    public void Add_is_refused_once_the_list_is_full()
+    public void Add_IsRefusedOnceTheListIsFull()
     {
         var inventory = new InventoryList(2);
 
@@ -17,7 +17,7 @@ public class InventoryListTests
     }
 
     [Fact]
-    public void Removing_an_item_shifts_the_later_ones_down_and_frees_a_slot()
+    public void Removing_AnItemShiftsTheLaterOnesDownAndFreesASlot()
     {
         var inventory = new InventoryList(3);
         inventory.Add(ItemID.Heart);

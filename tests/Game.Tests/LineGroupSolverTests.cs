@@ -10,7 +10,7 @@ public class LineGroupSolverTests
     [InlineData("..#.#", new[] { 1, 1 }, 0, 2, true)]  // both clues are placed
     [InlineData("xx#..", new[] { 1, 1 }, 0, 2, true)]  // crossed cells leave no room for a clue before it
     [InlineData("#.#", new[] { 1 }, 0, 0, false)]      // the marks fit no placement of the clues
-    public void A_group_is_finished_only_when_every_placement_fitting_the_marks_puts_that_clue_there(
+    public void AGroupIsFinishedOnlyWhenEveryPlacementFittingTheMarksPutsThatClueThere(
         string line, int[] sizes, int index, int begin, bool expected)
     {
         var mask = new PlayerLineMask();

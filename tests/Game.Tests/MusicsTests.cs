@@ -9,7 +9,7 @@ public class MusicsTests
     [InlineData("village", "plain")]   // a biome goes on with the next one
     [InlineData("plain", "village")]   // the last biome wraps to the first
     [InlineData("title", "title")]     // a music outside the biomes stays
-    public void The_next_level_music_follows_the_biome_list(string current, string expected)
+    public void TheNextLevelMusicFollowsTheBiomeList(string current, string expected)
     {
         var clips = new Dictionary<string, AudioClip>();
         foreach (var name in new[] { "boss", "village", "plain", "title" })

@@ -37,7 +37,7 @@ public class PathfinderTests
     }
 
     [Fact]
-    public void The_cheapest_path_is_found_from_start_to_end_with_its_total_cost()
+    public void TheCheapestPathIsFoundFromStartToEndWithItsTotalCost()
     {
         var grid = new Grid(
             "191",
@@ -52,7 +52,7 @@ public class PathfinderTests
     }
 
     [Fact]
-    public void An_unreachable_end_gives_no_path_and_a_zero_cost()
+    public void AnUnreachableEndGivesNoPathAndAZeroCost()
     {
         var grid = new Grid(
             "1#1",

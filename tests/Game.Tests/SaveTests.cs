@@ -26,7 +26,7 @@ public class SaveTests : IDisposable
     string SavePath => Path.Combine(_folder, "save.json");
 
     [Fact]
-    public void Read_without_a_file_gives_a_new_save_and_what_is_written_reads_back()
+    public void Read_WithoutAFileGivesANewSaveAndWhatIsWrittenReadsBack()
     {
         var save = Save.Read();
         Assert.False(File.Exists(SavePath));
@@ -62,7 +62,7 @@ public class SaveTests : IDisposable
     }
 
     [Fact]
-    public void A_save_older_than_version_2_is_replaced_by_a_new_one()
+    public void ASaveOlderThanVersion2IsReplacedByANewOne()
     {
         File.WriteAllText(SavePath, "{\"version\":1,\"gender\":1,\"gold\":500,\"map\":{\"currentWaypointIndex\":3}}");
 
@@ -74,7 +74,7 @@ public class SaveTests : IDisposable
     }
 
     [Fact]
-    public void Gold_is_capped_at_99999_and_listeners_hear_the_capped_value()
+    public void Gold_IsCappedAt99999AndListenersHearTheCappedValue()
     {
         var save = new Save(Save.LAST_SAVE_VERSION);
         int heard = 0;
@@ -87,7 +87,7 @@ public class SaveTests : IDisposable
     }
 
     [Fact]
-    public void Max_life_is_6_plus_2_per_item_for_at_most_2_items()
+    public void Max_LifeIs6Plus2PerItemForAtMost2Items()
     {
         var save = new Save(Save.LAST_SAVE_VERSION);
         Assert.Equal(6, save.MaxLife);
@@ -100,7 +100,7 @@ public class SaveTests : IDisposable
     }
 
     [Fact]
-    public void The_inventory_is_copied_in_and_out()
+    public void TheInventoryIsCopiedInAndOut()
     {
         var save = new Save(Save.LAST_SAVE_VERSION);
 

@@ -4,7 +4,7 @@ using Xunit;
 public class TimelineTests
 {
     [Fact]
-    public void A_timeline_calls_each_action_once_the_played_time_reaches_it()
+    public void ATimelineCallsEachActionOnceThePlayedTimeReachesIt()
     {
         var calls = new List<string>();
         var timeline = new Timeline();
@@ -40,7 +40,7 @@ public class TimelineTests
     }
 
     [Fact]
-    public void The_runner_updates_a_task_until_it_finishes_then_cleans_it_up_and_drops_it()
+    public void TheRunnerUpdatesATaskUntilItFinishesThenCleansItUpAndDropsIt()
     {
         var runner = new TaskRunner();
         var task = new CountingTask { updatesToFinish = 2 };
@@ -57,7 +57,7 @@ public class TimelineTests
     }
 
     [Fact]
-    public void A_killed_task_is_cleaned_up_and_no_longer_updated_while_the_others_go_on()
+    public void AKilledTaskIsCleanedUpAndNoLongerUpdatedWhileTheOthersGoOn()
     {
         var runner = new TaskRunner();
         var killed = new CountingTask();
