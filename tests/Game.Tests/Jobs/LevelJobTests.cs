@@ -397,8 +397,18 @@ public class LevelJobTests
         var game = GameRun.Boot(config: MonsterLevel, save: GameRun.SaveJson(items: new[] { ItemID.Fire, ItemID.Thunder }));
         var level = game.levelState;
 
-        // C cancels the aimed Fire: it stays, and the next C crosses as usual.
-        GameRun.Press(KeyCode.I, KeyCode.Return, KeyCode.C);
+        // The selector takes the cell size; an aimed item shows the item selector instead of the
+        // default one.
+        var grid = GameRun.Find<SpriteGridView>();
+        var selector = grid.GetSelectorView();
+        Assert.Equal(grid.GetCellCenter(1, 0).x - grid.GetCellCenter(0, 0).x, selector.defaultSelector.size.x, 3);
+        GameRun.Press(KeyCode.I, KeyCode.Return);
+        Assert.True(selector.itemSelector.enabled && !selector.defaultSelector.enabled);
+
+        // C cancels the aimed Fire: it stays, the default selector is back, and the next C
+        // crosses as usual.
+        GameRun.Press(KeyCode.C);
+        Assert.True(selector.defaultSelector.enabled && !selector.itemSelector.enabled);
         Assert.Equal(new[] { ItemID.Fire, ItemID.Thunder }, Items(game));
         Assert.Equal(CellStatus.Blank, level.GetStatus(0, 0));
         GameRun.Press(KeyCode.C);
