@@ -63,21 +63,7 @@ namespace Player
                 Console.WriteLine("[grid] " + text.TrimEnd());
             }
 
-            // The fire hints playing on cells.
-            var hints = new bool[width, height];
-            foreach (Transform fx in grid.rootFx)
-            {
-                if (fx.name.StartsWith(grid.fireHintAnimPrefab.name))
-                {
-                    for (int x = 0; x < width; x++)
-                    {
-                        for (int y = 0; y < height; y++)
-                        {
-                            hints[x, y] |= Vector2.Distance(grid.GetCellCenter(x, y), fx.position) < 0.01f;
-                        }
-                    }
-                }
-            }
+            var hints = FireHints(grid);
 
             var selector = grid.GetSelectorView();
             Vector2Int cursor = selector.gameObject.activeInHierarchy ? selector.SelectedCell : new Vector2Int(-1, -1);
@@ -104,6 +90,28 @@ namespace Player
                 hud += (hud.Length > 0 ? ", " : "") + "drops: " + string.Join(", ", drops);
             }
             Console.WriteLine("[hud] " + hud);
+        }
+
+        /// <summary>
+        /// The cells the fire hint effects play on.
+        /// </summary>
+        public static bool[,] FireHints(SpriteGridView grid)
+        {
+            var hints = new bool[grid.Size.x, grid.Size.y];
+            foreach (Transform fx in grid.rootFx)
+            {
+                if (fx.name.StartsWith(grid.fireHintAnimPrefab.name))
+                {
+                    for (int x = 0; x < grid.Size.x; x++)
+                    {
+                        for (int y = 0; y < grid.Size.y; y++)
+                        {
+                            hints[x, y] |= Vector2.Distance(grid.GetCellCenter(x, y), fx.position) < 0.01f;
+                        }
+                    }
+                }
+            }
+            return hints;
         }
 
         /// <summary>

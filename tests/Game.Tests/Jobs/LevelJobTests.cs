@@ -487,25 +487,16 @@ public class LevelJobTests
         return message != null && message.gameObject.activeInHierarchy;
     }
 
-    /// <summary>The cells the fire hint effects play on.</summary>
+    /// <summary>The cells the fire hint effects play on, as the start shows them.</summary>
     static List<Vector2Int> FireHints()
     {
-        var grid = GameRun.Find<SpriteGridView>();
+        var hints = Player.LevelHud.FireHints(GameRun.Find<SpriteGridView>());
         var cells = new List<Vector2Int>();
-        foreach (Transform fx in grid.rootFx)
+        for (int x = 0; x < hints.GetLength(0); x++)
         {
-            if (fx.name.StartsWith(grid.fireHintAnimPrefab.name))
+            for (int y = 0; y < hints.GetLength(1); y++)
             {
-                for (int x = 0; x < grid.Size.x; x++)
-                {
-                    for (int y = 0; y < grid.Size.y; y++)
-                    {
-                        if (Vector2.Distance(grid.GetCellCenter(x, y), fx.position) < 0.01f)
-                        {
-                            cells.Add(new Vector2Int(x, y));
-                        }
-                    }
-                }
+                if (hints[x, y]) cells.Add(new Vector2Int(x, y));
             }
         }
         return cells;
