@@ -1,7 +1,8 @@
+// Stand-in for an analytics service, not the service: each event is only logged.
 using UnityEngine;
 
 /// <summary>
-/// Analytics hooks. There is no analytics service here, so each event is only logged.
+/// Analytics hooks, called when a level starts and when it is won.
 /// </summary>
 public static class AnalyticsEvents
 {

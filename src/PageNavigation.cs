@@ -49,9 +49,8 @@ public class PageNavigation : MonoBehaviour
                 ShowPage(_currentPageIndex);
             }
             else {
-                // Advancing past the last page hides the parent object, which closes the whole
-                // tutorial.
-                transform.parent.gameObject.SetActive(false);
+                // Advancing past the last page closes the whole tutorial as its back button does.
+                transform.parent.GetComponent<TutorialView>().buttonBack.onClick.Invoke();
             }
         }
     }

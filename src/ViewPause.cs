@@ -18,6 +18,13 @@ public class ViewPause : View
 		}
 	}
 	
+	/// <summary>
+	/// Returning from the tutorial selects the menu entry that opened it.
+	/// </summary>
+	public override void ChildFinished(INode child) {
+		_menu.Select (_menu.buttonIDs.IndexOf (ButtonID.TUTORIAL));
+	}
+
 	void Update() {
 		if (IsInteractable && !_firstFrame && Game.Get().inputs.GetActionStart(InputAction.UI_CANCEL)) {
 			EventDispatcher.@global.Send<MenuButtonEvent> (new MenuButtonEvent (ButtonID.RESUME));

@@ -4,8 +4,8 @@ using UnityEngine;
 namespace TORVAVIO
 {
     /// <summary>
-    /// Maps game actions to keyboard keys, a pad button and a mouse button (KeyInfo), and reads the
-    /// pointer from the mouse. UnityEngine.Input and the registered input sources are sampled once
+    /// Maps game actions to keyboard keys and a pad button (KeyInfo), and reads the pointer from the
+    /// mouse. UnityEngine.Input and the registered input sources are sampled once
     /// per Update, so every reader sees the same state during a frame.
     /// Starts in mouse-and-keyboard mode: a bound pad button switches to pad mode, a bound key, a
     /// mouse button or a mouse move switches back.
@@ -116,12 +116,6 @@ namespace TORVAVIO
                         start = true;
                         padUsed = true;
                     }
-                }
-
-                if (keyInfo.mouseButton == MouseButton.Left)
-                {
-                    held |= Input.GetMouseButton(0);
-                    start |= Input.GetMouseButtonDown(0);
                 }
 
                 foreach (IInputSource<T_GameActionEnum> source in _sources)

@@ -30,8 +30,12 @@ namespace TORVAVIO
             }
         }
 
+        /// <summary>
+        /// Fills the list with the direct children, and only them.
+        /// </summary>
         public static void GetChildren(this GameObject go, List<GameObject> children)
         {
+            children.Clear();
             int n = go.transform.childCount;
             for (int i = 0; i < n; ++i)
             {

@@ -42,6 +42,8 @@ namespace Player
                 }
                 else
                 {
+                    // A column's groups come bottom first, the one nearest the grid: printed from the top down.
+                    clues.Reverse();
                     columns.Add(clues);
                 }
                 if (item != null && item.ItemID != ItemID.None)

@@ -14,6 +14,7 @@ namespace Player
 
         static object _state;
         static string _music;
+        static string _page;
         static GameObject _selected;
 
         public static int Main(string[] args)
@@ -29,7 +30,7 @@ namespace Player
             Host.textChanged = (obj, text) => Console.WriteLine($"[text] {obj.name}: {text}");
 
             Console.WriteLine("[help] One line per key: Return, Escape, LeftArrow, RightArrow, UpArrow, DownArrow, " +
-                "X (fill), C (cross), I (inventory), D/S (rotate monsters), N (next music), M (mute); or wait N (seconds).");
+                "X (fill), C (cross), I (inventory), D/S (rotate monsters), N (next music), M (mute); tap X Y (a touch at a point of the screen, in fractions of it from the bottom left); or wait N (seconds).");
 
             Scenes.Register();
             Scenes.CreateBoot();
@@ -42,6 +43,7 @@ namespace Player
             }
             Run(3f);
             LevelHud.Print();
+            PrintPage();
             PrintViews();
 
             string line;
@@ -61,6 +63,11 @@ namespace Player
                 {
                     Run(seconds);
                 }
+                else if (words.Length == 3 && words[0] == "tap" && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float x)
+                    && float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out float y))
+                {
+                    Tap(x, y);
+                }
                 else if (words.Length == 1 && char.IsLetter(words[0][0]) && Enum.TryParse(words[0], true, out key))
                 {
                     Host.PressKey(key);
@@ -70,10 +77,11 @@ namespace Player
                 }
                 else
                 {
-                    Console.WriteLine("[?] a key name (Return, Escape, LeftArrow, X, ...) or wait N");
+                    Console.WriteLine("[?] a key name (Return, Escape, LeftArrow, X, ...), tap X Y or wait N");
                     continue;
                 }
                 LevelHud.Print();
+                PrintPage();
                 PrintViews();
             }
 
@@ -85,6 +93,20 @@ namespace Player
             // As the Unity player does when the application quits.
             PlayerPrefs.Save();
             return 0;
+        }
+
+        /// <summary>
+        /// A touch at a point of the screen, given in fractions of its width and height from the
+        /// bottom-left corner: the mouse moves there, its left button is pressed for one frame,
+        /// then half a second runs.
+        /// </summary>
+        public static void Tap(float x, float y)
+        {
+            Host.mousePosition = new Vector3(x * Screen.width, y * Screen.height, 0f);
+            Host.PressKey(KeyCode.Mouse0);
+            Frame();
+            Host.ReleaseKey(KeyCode.Mouse0);
+            Run(0.5f);
         }
 
         static void Run(float seconds)
@@ -167,6 +189,37 @@ namespace Player
                     {
                         Console.WriteLine("[state] " + id);
                     }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Prints the page that a tutorial or the story shows when it changes: their pages are the
+        /// children of a PageNavigation or StorySequence, one active at a time.
+        /// </summary>
+        static void PrintPage()
+        {
+            string page = null;
+            foreach (var go in Host.AllGameObjects())
+            {
+                if (go.activeInHierarchy && (go.GetComponent<PageNavigation>() != null || go.GetComponent<StorySequence>() != null))
+                {
+                    foreach (Transform child in go.transform)
+                    {
+                        if (child.gameObject.activeSelf)
+                        {
+                            var text = child.GetComponentInChildren<UnityEngine.UI.Text>();
+                            page = child.name + (text != null ? ": " + text.text : "");
+                        }
+                    }
+                }
+            }
+            if (page != _page)
+            {
+                _page = page;
+                if (page != null)
+                {
+                    Console.WriteLine("[page] " + page);
                 }
             }
         }

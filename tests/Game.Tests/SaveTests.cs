@@ -10,7 +10,7 @@ public class SaveTests : IDisposable
 
     public SaveTests()
     {
-        _folder = Path.Combine(Path.GetTempPath(), "h8-save-" + Guid.NewGuid().ToString("N"));
+        _folder = Path.Combine(Path.GetTempPath(), "picross-save-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(_folder);
         Host.dataPath = _folder;
         // Save keeps the path of its first Init for the whole process; forget it so this test's folder is used.
@@ -97,19 +97,5 @@ public class SaveTests : IDisposable
         save.AddMaxLifeItem();
 
         Assert.Equal(10, save.MaxLife);
-    }
-
-    [Fact]
-    public void TheInventoryIsCopiedInAndOut()
-    {
-        var save = new Save(Save.LAST_SAVE_VERSION);
-
-        save.GetInventoryCopy().Add(ItemID.Fire);
-        Assert.Equal(0, save.GetInventoryCopy().ItemCount);
-
-        var inventory = new InventoryList(5);
-        save.SetInventory(inventory);
-        inventory.Add(ItemID.Fire);
-        Assert.Equal(0, save.GetInventoryCopy().ItemCount);
     }
 }

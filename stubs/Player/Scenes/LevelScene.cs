@@ -194,6 +194,7 @@ namespace Player
             var pause = Make.Ui("ViewPause", ui).AddComponent<ViewPause>();
             Make.Menu(pause.gameObject,
                 ("Resume", ButtonID.RESUME),
+                ("Tutorial", ButtonID.TUTORIAL),
                 ("Retry", ButtonID.RETRY),
                 ("BackToMap", ButtonID.BACK_TO_MAP),
                 ("Quit", ButtonID.QUIT));

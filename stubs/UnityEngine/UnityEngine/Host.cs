@@ -71,10 +71,11 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>The scripts running when the pass begins: one enabled during it waits for the next frame.</summary>
         private static void CallAll(string message)
         {
-            foreach (var mb in Engine.s_behaviours.ToArray())
-                if (mb._started && Runs(mb) && Lifecycle.Has(mb, message))
+            foreach (var mb in Engine.s_behaviours.FindAll(mb => mb._started && Runs(mb) && Lifecycle.Has(mb, message)))
+                if (Runs(mb))
                     Lifecycle.Call(mb, message);
         }
 

@@ -74,6 +74,13 @@ public static class GameRun
         }
     }
 
+    /// <summary>A touch at a point of the screen (fractions of it), then half a second, as the start's tap line does.</summary>
+    public static void Tap(float x, float y)
+    {
+        Host.mousePosition = new Vector3(x * Screen.width, y * Screen.height, 0f);
+        Press(KeyCode.Mouse0);
+    }
+
     public static void Send<T>(T e, float seconds = 1f)
     {
         TORVAVIO.EventDispatcher.global.Send(e);
@@ -101,6 +108,19 @@ public static class GameRun
     {
         var view = Find<T>();
         return view != null && view.gameObject.activeInHierarchy && view.IsVisible;
+    }
+
+    /// <summary>The pages a tutorial view shows now.</summary>
+    public static string[] ShownPages<T>() where T : TutorialView
+    {
+        var pages = Find<T>().GetComponentInChildren<PageNavigation>().transform;
+        return Enumerable.Range(0, pages.childCount).Select(pages.GetChild).Where(p => p.gameObject.activeInHierarchy).Select(p => p.name).ToArray();
+    }
+
+    /// <summary>The name of the UI object that takes the keys.</summary>
+    public static string Selected()
+    {
+        return UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.name;
     }
 
     public static string SavedJson()

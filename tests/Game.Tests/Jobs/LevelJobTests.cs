@@ -221,7 +221,7 @@ public class LevelJobTests
         // The map waypoint saved is village02's, to start a level from the map.
         var game = GameRun.Boot(config: MonsterLevel, save: GameRun.SaveJson(done: new[] { "village01" }, waypoint: 2));
 
-        // The pause menu: Resume, Retry, Back to map, Quit.
+        // The pause menu: Resume, Tutorial, Retry, Back to map, Quit.
         GameRun.Press(KeyCode.Escape);
         Assert.True(GameRun.Visible<ViewPause>());
         Assert.Equal(0f, Time.timeScale);
@@ -231,12 +231,12 @@ public class LevelJobTests
 
         // Retry starts the level again: the cell filled is blank again.
         Select(new Vector2Int(2, 0), SelectorInteraction.OK);
-        GameRun.Press(KeyCode.Escape, KeyCode.DownArrow, KeyCode.Return);
+        GameRun.Press(KeyCode.Escape, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.Return);
         GameRun.Run(1f);
         Assert.Equal(Game.StateID.LEVEL, GameRun.State());
         Assert.Equal(CellStatus.Blank, game.levelState.GetStatus(2, 0));
 
-        GameRun.Press(KeyCode.Escape, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.Return);
+        GameRun.Press(KeyCode.Escape, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.Return);
         GameRun.Run(1f);
         Assert.Equal(Game.StateID.MAP, GameRun.State());
 
@@ -244,9 +244,26 @@ public class LevelJobTests
         GameRun.Press(KeyCode.Return);
         GameRun.Run(2f);
         Assert.Equal(Game.StateID.LEVEL, GameRun.State());
-        GameRun.Press(KeyCode.Escape, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.Return);
+        GameRun.Press(KeyCode.Escape, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.Return);
         GameRun.Run(1f);
         Assert.Equal(Game.StateID.TITLE, GameRun.State());
+    }
+
+    [Fact]
+    public void Pause_TutorialShowsItsFirstPage_ClosingItReturnsToThePauseMenu()
+    {
+        GameRun.Boot(config: MonsterLevel);
+        GameRun.Press(KeyCode.Escape, KeyCode.DownArrow, KeyCode.Return);
+        Assert.True(GameRun.Visible<GameTutorialView>());
+        Assert.Equal(new[] { "Page1" }, GameRun.ShownPages<GameTutorialView>());
+
+        GameRun.Tap(0.75f, 0.5f);
+        GameRun.Tap(0.75f, 0.5f);
+        Assert.False(GameRun.Visible<GameTutorialView>());
+        Assert.True(GameRun.Visible<ViewPause>());
+        Assert.Equal("Tutorial", GameRun.Selected());
+        GameRun.Press(KeyCode.UpArrow, KeyCode.Return);
+        Assert.False(GameRun.Visible<ViewPause>());
     }
 
     [Fact]

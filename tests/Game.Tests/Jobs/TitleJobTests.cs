@@ -44,6 +44,34 @@ public class TitleJobTests
     }
 
     [Fact]
+    public void Tutorial_ShowsOnePage_TapsTurnThePages_PastTheLastTheTitleMenuTakesOver()
+    {
+        var game = GameRun.Boot();
+        GameRun.Press(KeyCode.DownArrow, KeyCode.Return);
+        Assert.Equal(new[] { "Page1" }, GameRun.ShownPages<TutorialView>());
+        Assert.Equal(game.musics.tuto, MusicManager.Get().CurrentMusic);
+
+        // A tap on the right half of the screen turns a page forward, one on the left half back.
+        GameRun.Tap(0.75f, 0.5f);
+        Assert.Equal(new[] { "Page2" }, GameRun.ShownPages<TutorialView>());
+        GameRun.Tap(0.25f, 0.5f);
+        Assert.Equal(new[] { "Page1" }, GameRun.ShownPages<TutorialView>());
+
+        // Past the last page the tutorial closes as its back button does.
+        GameRun.Tap(0.75f, 0.5f);
+        GameRun.Tap(0.75f, 0.5f);
+        Assert.False(GameRun.Visible<TutorialView>());
+        Assert.Equal(game.musics.title, MusicManager.Get().CurrentMusic);
+        Assert.Equal("Tutorial", GameRun.Selected());
+        GameRun.Press(KeyCode.UpArrow);
+        Assert.Equal("Play", GameRun.Selected());
+
+        // Opened again, it starts at the first page.
+        GameRun.Press(KeyCode.DownArrow, KeyCode.Return);
+        Assert.Equal(new[] { "Page1" }, GameRun.ShownPages<TutorialView>());
+    }
+
+    [Fact]
     public void NewGame_GoesThroughTheIntro_TheHeroChoiceSavesGenderAndGold()
     {
         var game = GameRun.Boot();
