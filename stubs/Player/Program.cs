@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
+using TypewriterTextEffectExtendedNamespace;
 using UnityEngine;
 
 namespace Player
@@ -27,7 +28,15 @@ namespace Player
             Host.dataPath = dataPath;
             Host.isDebugBuild = true;
             Host.log = Console.WriteLine;
-            Host.textChanged = (obj, text) => Console.WriteLine($"[text] {obj.name}: {text}");
+            Host.textChanged = (obj, text) =>
+            {
+                // A line that types out is printed once whole; after each line typed, [typing] shows the part typed so far.
+                var typewriter = ((Component)obj).GetComponent<TypewriterTextEffectExtended>();
+                if (typewriter == null || (typewriter.IsFinished() && text.Length > 0))
+                {
+                    Console.WriteLine($"[text] {obj.name}: {text}");
+                }
+            };
 
             Console.WriteLine("[help] One line per key: Return, Escape, LeftArrow, RightArrow, UpArrow, DownArrow, " +
                 "X (fill), C (cross), I (inventory), D/S (rotate monsters), N (next music), M (mute); tap X Y (a touch at a point of the screen, in fractions of it from the bottom left); or wait N (seconds).");
@@ -82,6 +91,7 @@ namespace Player
                 }
                 LevelHud.Print();
                 PrintPage();
+                PrintTyping();
                 PrintViews();
             }
 
@@ -220,6 +230,21 @@ namespace Player
                 if (page != null)
                 {
                     Console.WriteLine("[page] " + page);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The part of a line typed so far, while it types out.
+        /// </summary>
+        static void PrintTyping()
+        {
+            foreach (var go in Host.AllGameObjects())
+            {
+                var typewriter = go.GetComponent<TypewriterTextEffectExtended>();
+                if (typewriter != null && typewriter.isActiveAndEnabled && !typewriter.IsFinished())
+                {
+                    Console.WriteLine($"[typing] {go.name}: {go.GetComponent<UnityEngine.UI.Text>().text}");
                 }
             }
         }

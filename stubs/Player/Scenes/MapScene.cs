@@ -2,6 +2,7 @@
 using System.Collections.Generic;
 using TMPro;
 using TORVAVIO;
+using TypewriterTextEffectExtendedNamespace;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -242,7 +243,17 @@ namespace Player
             var dialog = Make.Ui("DialogView", canvas).AddComponent<DialogView>();
             var go = dialog.gameObject;
             Make.Set(dialog, "characterNameText", Make.Text("CharacterNameText", go));
-            Make.Set(dialog, "contentText", Make.Text("ContentText", go));
+            // A new UI text holds "New Text" until the game sets its line.
+            var content = Make.Text("ContentText", go);
+            content.text = "New Text";
+            Make.Set(dialog, "contentText", content);
+            // The line types out at once, 30 characters a second, with no cursor; the game skips it
+            // itself (DialogView.SkipTextAnim), so no key of its own interrupts it.
+            var typewriter = content.gameObject.AddComponent<TypewriterTextEffectExtended>();
+            Make.Set(typewriter, "StartDelay", 0f);
+            Make.Set(typewriter, "Speed", 1800);
+            Make.Set(typewriter, "Cursor", false);
+            Make.Set(typewriter, "InterruptPrinting", false);
             var left = Make.Ui("LeftPortrait", go);
             Make.Set(dialog, "leftPortraitRoot", left);
             Make.Set(dialog, "leftPortraitImage", Make.UiChild<Image>("Image", left));

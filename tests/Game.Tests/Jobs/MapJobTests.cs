@@ -40,7 +40,22 @@ public class MapJobTests
         Assert.True(GameRun.Visible<DialogView>());
         Assert.NotEqual(Game.StateID.LEVEL, GameRun.State());
 
-        GameRun.Press(KeyCode.Return, KeyCode.Return, KeyCode.Return);
+        // Each line types out: the first Return shows it whole, the next one goes on.
+        var content = GameRun.Find<TypewriterTextEffectExtendedNamespace.TypewriterTextEffectExtended>().GetComponent<UnityEngine.UI.Text>();
+        var line1 = I2.Loc.LocalizationManager.GetTranslation("village01_intro_1");
+        var line2 = I2.Loc.LocalizationManager.GetTranslation("village01_intro_2");
+        Assert.InRange(content.text.Length, 1, line1.Length - 1);
+        Assert.StartsWith(content.text, line1);
+        GameRun.Press(KeyCode.Return);
+        Assert.Equal(line1, content.text);
+        GameRun.Press(KeyCode.Return);
+        Assert.InRange(content.text.Length, 1, line2.Length - 1);
+        Assert.StartsWith(content.text, line2);
+        GameRun.Press(KeyCode.Return);
+        Assert.Equal(line2, content.text);
+        Assert.NotEqual(Game.StateID.LEVEL, GameRun.State());
+
+        GameRun.Press(KeyCode.Return);
         GameRun.Run(1f);
         Assert.Equal(Game.StateID.LEVEL, GameRun.State());
         Assert.Equal(I2.Loc.LocalizationManager.GetTranslation("village01"), GameRun.Find<LevelNameView>().GetComponentInChildren<UnityEngine.UI.Text>().text);
@@ -49,7 +64,8 @@ public class MapJobTests
     static void AcceptQuest()
     {
         ContinueToMap(GameRun.SaveJson(new[] { "village01", "village02" }, waypoint: 4));
-        GameRun.Press(KeyCode.Return, KeyCode.Return, KeyCode.Return);
+        // Enter, then for each of the two lines: show it whole, go on.
+        GameRun.Press(KeyCode.Return, KeyCode.Return, KeyCode.Return, KeyCode.Return, KeyCode.Return);
         Assert.True(GameRun.Visible<PopupQuest>());
         GameRun.Press(KeyCode.Return);
         GameRun.Run(1f);
