@@ -176,6 +176,12 @@ namespace Player
                 }
             }
 
+            var chest = Find<ChestBoxView>();
+            if (chest != null && chest.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("open"))
+            {
+                parts.Add("chest open");
+            }
+
             var win = Find<MessageWinView>();
             if (win != null)
             {

@@ -171,7 +171,11 @@ namespace Player
 
             var background = Make.Go("Background", game);
             background.AddComponent<BackgroundView>().spriteRenderer = background.AddComponent<SpriteRenderer>();
-            Grid(game, parts);
+            var grid = Grid(game, parts);
+            winEvents.picrossAnim = grid.endAnimation;
+            winEvents.centerGridAnim = grid.gameObject.AddComponent<AnimMoveTo>();
+            winEvents.centerGridAnim.target = Make.Go("GridCenter", game).transform;
+            winEvents.scaleGridAnim = grid.gameObject.AddComponent<AnimGridScale>();
 
             var player = PlayerLife(game);
             Enemies(game, parts, (RectTransform)player.attackDummy);
@@ -182,11 +186,24 @@ namespace Player
             loose.retryButton = Make.Button("RetryButton", loose.gameObject);
             loose.quitButton = Make.Button("QuitButton", loose.gameObject);
 
-            var clips = game.AddComponent<WinAnimatorClips>();
+            winEvents.gainGoldView = GainGold(game);
+            winEvents.chestAnim = winEvents.GetComponentInChildren<ChestBoxView>().gameObject.AddComponent<Animator>();
+
+            // The win: the grid shows its picture, centred and grown to its reveal size, the gold
+            // gained counts up, a chest opens; then the player may go on.
+            var clips = game.AddComponent<AnimatorClips>();
             clips.animator = winEvents.winAnim;
-            clips.events = winEvents;
-            clips.win = win;
-            clips.loose = loose.gameObject;
+            clips.Add("Wait", null);
+            clips.Add("Win", win,
+                (0f, "EventResetPicrossAnimation", 0f),
+                (0f, "EventHideHighlightLines", 0f),
+                (0.2f, "EventCenterGrid", 0.5f),
+                (0.2f, "EventScaleGrid", 0.5f),
+                (0.8f, "EventPlayPicrossAnimation", 0f),
+                (1f, "EventShowGainedGold", 0f),
+                (1.2f, "EventKillMonsterAudio", 0f),
+                (1.5f, "EventAllowContinue", 0f));
+            clips.Add("Loose", loose.gameObject);
 
             var ui = Make.Ui("UI", root);
             ui.AddComponent<Canvas>();
@@ -221,13 +238,30 @@ namespace Player
             return root;
         }
 
-        static void Grid(GameObject parent, Parts parts)
+        /// <summary>
+        /// The counter of the gold a win gains; its play clip starts the count.
+        /// </summary>
+        static GainGoldView GainGold(GameObject parent)
+        {
+            var go = Make.Ui("GainGold", parent);
+            Make.Position(go, 3f, 2f);
+            var animator = go.AddComponent<Animator>();
+            var view = go.AddComponent<GainGoldView>();
+            view.audioEventCoinCounter = Make.Audio("coin_counter");
+            view._gcFreeText = Make.Text("GainGoldText", go).gameObject.AddComponent<GarbageFreeText>();
+            var clips = go.AddComponent<AnimatorClips>();
+            clips.animator = animator;
+            clips.Add("play", null, (0f, "Play", 0f));
+            return view;
+        }
+
+        static SpriteGridView Grid(GameObject parent, Parts parts)
         {
             var go = Make.Go("Grid", parent);
             var grid = go.AddComponent<SpriteGridView>();
             grid.sizes = new GridSize();
-            grid.sizes.values.Add(Size(5, 540f, 260f));
-            grid.sizes.values.Add(Size(10, 760f, 320f));
+            grid.sizes.values.Add(Size(5, 540f, 720f, 260f));
+            grid.sizes.values.Add(Size(10, 760f, 900f, 320f));
             grid.spriteSideMaterial = new Material(Shader.Find("Sprites/Default"));
             grid.cellPrefab = parts.cell;
             grid.linePrefab = parts.line;
@@ -259,19 +293,22 @@ namespace Player
             selector.defaultSelector = Make.Child<SpriteRenderer>("Default", selector.gameObject);
             selector.itemSelector = Make.Child<SpriteRenderer>("Item", selector.gameObject);
             grid.selector = selector;
+            return grid;
         }
 
         /// <summary>
-        /// Layout of one grid size, in pixels of a 1080p screen.
+        /// Layout of one grid size, in pixels of a 1080p screen: right of the centre, the monsters
+        /// being on the left; on a win the grid grows to revealSize.
         /// </summary>
-        static GridSize.Value Size(int cells, float gridSize, float sideSize)
+        static GridSize.Value Size(int cells, float gridSize, float revealSize, float sideSize)
         {
             return new GridSize.Value
             {
                 size = new Vector2Int(cells, cells),
+                xOffsetFromCenter = 200f,
                 gridWidth = gridSize,
                 gridHeight = gridSize,
-                gridHeightOnReveal = gridSize,
+                gridHeightOnReveal = revealSize,
                 leftSideSize = sideSize,
                 topSideSize = sideSize,
                 separatorSize = 4f,

@@ -35,9 +35,16 @@ public class LevelJobTests
         Assert.Equal(CellStatus.Filled, level.GetStatus(2, 0));
         Assert.Equal(gold + 1, game.save.Gold);
 
-        // Every line finished kills the monsters: the level is won, done and saved.
+        // Every line finished kills the monsters: the level is won, done and saved. The win
+        // centres the grid and grows it to its reveal size, plays the picture and counts the gold
+        // gained up to the reward.
         var solution = LevelSolution.Fill("village01");
-        GameRun.Run(2f);
+        GameRun.Run(3f);
+        var grid = GameRun.Find<SpriteGridView>();
+        Assert.Equal(GameRun.Find<AnimWinEvents>().centerGridAnim.target.position, grid.transform.position);
+        Assert.Equal(grid.ScaleBeforeReveal, grid.transform.localScale.x, 3);
+        Assert.Equal(1f, grid.endAnimation.speed);
+        Assert.Equal(solution.GetLineToFindCount().ToString(), GainedGoldText());
         GameRun.Press(KeyCode.Return);
         Assert.Equal(Game.StateID.MAP, GameRun.State());
         var saved = JsonUtility.FromJson<Save>(GameRun.SavedJson());
@@ -81,11 +88,14 @@ public class LevelJobTests
         GameRun.Run(1f);
         Assert.Equal(gold - 3, game.save.Gold);
 
+        // The win opens the chest and counts its gold.
         LevelSolution.Fill("village02");
-        GameRun.Run(1f);
+        GameRun.Run(3f);
         var saved = JsonUtility.FromJson<Save>(GameRun.SavedJson());
         Assert.True(saved.IsLevelDone("village02"));
         Assert.Equal(gold - 3 + Content("village02").chestGoldMax, saved.Gold);
+        Assert.True(GameRun.Find<AnimWinEvents>().chestAnim.GetCurrentAnimatorStateInfo(0).IsName("open"));
+        Assert.Equal(Content("village02").chestGoldMax.ToString(), GainedGoldText());
     }
 
     [Fact]
@@ -496,6 +506,12 @@ public class LevelJobTests
     {
         var inventory = game.save.GetInventoryCopy();
         return Enumerable.Range(0, inventory.ItemCount).Select(inventory.GetAt).ToArray();
+    }
+
+    /// <summary>What the counter of the gold a win gains shows.</summary>
+    static string GainedGoldText()
+    {
+        return GameRun.Find<AnimWinEvents>().gainGoldView._gcFreeText.GetComponent<UnityEngine.UI.Text>().text;
     }
 
     static bool LooseMessageShown()
