@@ -81,7 +81,7 @@ namespace Player
 
         void Fire(Event e)
         {
-            foreach (var script in animator.GetComponents<MonoBehaviour>())
+            foreach (var script in animator.gameObject.GetComponents<MonoBehaviour>())
             {
                 var method = script.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
                     .FirstOrDefault(m => m.Name == e.function && (m.GetParameters().Length == 0

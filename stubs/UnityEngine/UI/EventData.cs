@@ -51,8 +51,6 @@ namespace UnityEngine.EventSystems
 
         public InputButton button { get; set; }
 
-        public Vector2 position { get; set; }
-
         public PointerEventData(EventSystem eventSystem) : base(eventSystem)
         {
         }

@@ -100,12 +100,6 @@ namespace UnityEngine.EventSystems
         {
             return false;
         }
-
-        public bool IsPointerOverGameObject(int pointerId)
-        {
-            return false;
-        }
-
         protected override void OnEnable()
         {
             base.OnEnable();

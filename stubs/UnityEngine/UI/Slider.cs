@@ -52,18 +52,12 @@ namespace UnityEngine.UI
         }
 
         /// <summary>
-        /// Clamped to minValue..maxValue (rounded with wholeNumbers); a change invokes onValueChanged.
+        /// Clamped to minValue..maxValue (rounded with wholeNumbers); a change invokes the value-changed event.
         /// </summary>
         public virtual float value
         {
             get { return wholeNumbers ? Mathf.Round(m_Value) : m_Value; }
             set { Set(value); }
-        }
-
-        public SliderEvent onValueChanged
-        {
-            get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
         }
 
         private float ClampValue(float input)

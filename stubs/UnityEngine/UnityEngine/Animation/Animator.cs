@@ -68,8 +68,5 @@ namespace UnityEngine
         }
 
         public void SetBool(string name, bool value) => _bools[StringToHash(name)] = value;
-        public void SetBool(int id, bool value) => _bools[id] = value;
-        public bool GetBool(string name) => GetBool(StringToHash(name));
-        public bool GetBool(int id) => _bools.TryGetValue(id, out var v) && v;
     }
 }

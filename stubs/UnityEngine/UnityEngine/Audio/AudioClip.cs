@@ -3,7 +3,5 @@ namespace UnityEngine
 {
     public sealed class AudioClip : Object
     {
-        /// <summary>No samples here: every clip lasts 0 seconds.</summary>
-        public float length => 0f;
     }
 }

@@ -11,8 +11,6 @@ namespace UnityEngine
         /// <summary>The StreamingAssets folder beside the game's Resources folder (beside the game assembly).</summary>
         public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
 
-        public static bool isPlaying { get { return true; } }
-
         /// <summary>The player saves PlayerPrefs on quitting; the host sees quitRequested and stops.</summary>
         public static void Quit()
         {

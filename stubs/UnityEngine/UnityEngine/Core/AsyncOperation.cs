@@ -10,11 +10,8 @@ namespace UnityEngine
         internal Action _work;
         internal bool _isSceneLoad;
         internal bool _isDone;
-        internal float _progress;
 
         public bool isDone { get { return _isDone; } }
-
-        public float progress { get { return _progress; } }
 
         public bool allowSceneActivation { get; set; } = true;
 
@@ -35,7 +32,6 @@ namespace UnityEngine
         {
             _work?.Invoke();
             _isDone = true;
-            _progress = 1f;
             try
             {
                 _completed?.Invoke(this);
@@ -74,10 +70,7 @@ namespace UnityEngine
             foreach (var op in due)
             {
                 if (op._isSceneLoad && !op.allowSceneActivation)
-                {
-                    op._progress = 0.9f;
                     continue;
-                }
                 s_pending.Remove(op);
                 op.Complete();
             }

@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine (UnityEngine), not the product: Component, Behaviour.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -12,12 +11,6 @@ namespace UnityEngine
 
         public Transform transform { get { return _gameObject != null ? _gameObject._transform : null; } }
 
-        public string tag
-        {
-            get { return _gameObject.tag; }
-            set { _gameObject.tag = value; }
-        }
-
         internal override string GetName() { return _gameObject != null ? _gameObject._name : _name; }
         internal override void SetName(string value)
         {
@@ -27,16 +20,10 @@ namespace UnityEngine
                 _name = value;
         }
 
-        public bool CompareTag(string tag) { return _gameObject.CompareTag(tag); }
-
         public T GetComponent<T>() { return _gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
-        public T[] GetComponents<T>() { return _gameObject.GetComponents<T>(); }
-        public void GetComponents<T>(List<T> results) { _gameObject.GetComponents(results); }
         public T GetComponentInChildren<T>() { return _gameObject.GetComponentInChildren<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive) { return _gameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return _gameObject.GetComponentsInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return _gameObject.GetComponentsInChildren<T>(includeInactive); }
         public void GetComponentsInChildren<T>(List<T> results) { _gameObject.GetComponentsInChildren(results); }
         public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { _gameObject.GetComponentsInChildren(includeInactive, results); }
         public T GetComponentInParent<T>() { return _gameObject.GetComponentInParent<T>(); }

@@ -185,11 +185,6 @@ namespace UnityEngine
             s_entries.RemoveAll(e => e.owner == owner && (methodName == null || e.methodName == methodName));
         }
 
-        public static bool IsInvoking(MonoBehaviour owner, string methodName)
-        {
-            return s_entries.Exists(e => e.owner == owner && (methodName == null || e.methodName == methodName));
-        }
-
         /// <summary>Calls the invokes that are due (scaled time).</summary>
         public static void StepAll()
         {

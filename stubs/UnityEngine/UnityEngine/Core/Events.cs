@@ -6,11 +6,10 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     /// <summary>
     /// Listeners added while a host scene or prefab builder runs stand for the ones a scene file wires:
-    /// they are persistent (kept by Instantiate, left by RemoveAllListeners). Others are runtime listeners.
+    /// they are persistent (kept by Instantiate). Others are runtime listeners.
     /// </summary>
     [Serializable]
     public abstract class UnityEventBase
@@ -40,11 +39,6 @@ namespace UnityEngine.Events
             _persistent.CopyTo(calls, 0);
             _runtime.CopyTo(calls, _persistent.Count);
             return calls;
-        }
-
-        public void RemoveAllListeners()
-        {
-            _runtime.Clear();
         }
 
         internal UnityEventBase CloneWithPersistent()
@@ -79,19 +73,6 @@ namespace UnityEngine.Events
         {
             foreach (var call in Calls())
                 ((UnityAction<T0>)call)(arg0);
-        }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> call) { AddDelegate(call); }
-        public void RemoveListener(UnityAction<T0, T1> call) { RemoveDelegate(call); }
-
-        public void Invoke(T0 arg0, T1 arg1)
-        {
-            foreach (var call in Calls())
-                ((UnityAction<T0, T1>)call)(arg0, arg1);
         }
     }
 }

@@ -8,7 +8,6 @@ namespace UnityEngine
     {
         private static readonly HashSet<KeyCode> s_held = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> s_down = new HashSet<KeyCode>();
-        private static readonly HashSet<KeyCode> s_up = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> s_pendingPress = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> s_pendingRelease = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> s_releaseNextFrame = new HashSet<KeyCode>();
@@ -18,11 +17,8 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) { return s_held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return s_down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return s_up.Contains(key); }
 
-        public static bool GetKey(string name) { return GetKey(KeyFromName(name)); }
         public static bool GetKeyDown(string name) { return GetKeyDown(KeyFromName(name)); }
-        public static bool GetKeyUp(string name) { return GetKeyUp(KeyFromName(name)); }
 
         public static bool GetMouseButton(int button) { return GetKey(MouseKey(button)); }
         public static bool GetMouseButtonDown(int button) { return GetKeyDown(MouseKey(button)); }
@@ -122,10 +118,8 @@ namespace UnityEngine
         internal static void BeginFrame()
         {
             s_down.Clear();
-            s_up.Clear();
             foreach (var key in s_releaseNextFrame)
-                if (s_held.Remove(key))
-                    s_up.Add(key);
+                s_held.Remove(key);
             s_releaseNextFrame.Clear();
             foreach (var key in s_pendingPress)
             {
@@ -135,11 +129,11 @@ namespace UnityEngine
             }
             foreach (var key in s_pendingRelease)
             {
-                // Pressed and released between two frames: down and held for this frame, up on the next.
+                // Pressed and released between two frames: down and held for this frame, released on the next.
                 if (s_pendingPress.Contains(key))
                     s_releaseNextFrame.Add(key);
-                else if (s_held.Remove(key))
-                    s_up.Add(key);
+                else
+                    s_held.Remove(key);
             }
             s_pendingPress.Clear();
             s_pendingRelease.Clear();
@@ -149,7 +143,6 @@ namespace UnityEngine
         {
             s_held.Clear();
             s_down.Clear();
-            s_up.Clear();
             s_pendingPress.Clear();
             s_pendingRelease.Clear();
             s_releaseNextFrame.Clear();

@@ -48,15 +48,5 @@ namespace UnityEngine
         {
             Invokes.Cancel(this, methodName);
         }
-
-        public bool IsInvoking()
-        {
-            return Invokes.IsInvoking(this, null);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return Invokes.IsInvoking(this, methodName);
-        }
     }
 }

@@ -49,31 +49,10 @@ namespace UnityEngine
             return Prefs.ints.TryGetValue(key, out var value) ? value : defaultValue;
         }
 
-        public static void SetFloat(string key, float value)
-        {
-            DeleteKey(key);
-            Prefs.floats[key] = value;
-        }
-
-        public static float GetFloat(string key)
-        {
-            return GetFloat(key, 0f);
-        }
-
-        public static float GetFloat(string key, float defaultValue)
-        {
-            return Prefs.floats.TryGetValue(key, out var value) ? value : defaultValue;
-        }
-
         public static void SetString(string key, string value)
         {
             DeleteKey(key);
             Prefs.strings[key] = value;
-        }
-
-        public static string GetString(string key)
-        {
-            return GetString(key, "");
         }
 
         public static string GetString(string key, string defaultValue)

@@ -53,11 +53,6 @@ namespace UnityEngine.SceneManagement
             return new Scene(null);
         }
 
-        public static void LoadScene(string sceneName)
-        {
-            LoadScene(sceneName, LoadSceneMode.Single);
-        }
-
         public static void LoadScene(string sceneName, LoadSceneMode mode)
         {
             if (!Host.TryGetSceneBuilder(sceneName, out var build))
@@ -66,11 +61,6 @@ namespace UnityEngine.SceneManagement
                 return;
             }
             Load(sceneName, build, mode);
-        }
-
-        public static AsyncOperation LoadSceneAsync(string sceneName)
-        {
-            return LoadSceneAsync(sceneName, LoadSceneMode.Single);
         }
 
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)

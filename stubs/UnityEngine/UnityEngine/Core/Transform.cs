@@ -51,12 +51,6 @@ namespace UnityEngine
             set { localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
-
         public Vector3 lossyScale
         {
             get { return _parent == null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale); }
@@ -86,17 +80,6 @@ namespace UnityEngine
         {
             get { return _parent; }
             set { SetParent(value, true); }
-        }
-
-        public Transform root
-        {
-            get
-            {
-                var t = this;
-                while (t._parent != null)
-                    t = t._parent;
-                return t;
-            }
         }
 
         public int childCount { get { return _children.Count; } }
@@ -188,30 +171,6 @@ namespace UnityEngine
         {
             SetSiblingIndex(int.MaxValue);
         }
-
-        public Transform Find(string n)
-        {
-            var current = this;
-            foreach (var part in n.Split('/'))
-            {
-                if (part.Length == 0)
-                    continue;
-                Transform next = null;
-                foreach (var child in current._children)
-                {
-                    if (child._gameObject._name == part)
-                    {
-                        next = child;
-                        break;
-                    }
-                }
-                if (next == null)
-                    return null;
-                current = next;
-            }
-            return current;
-        }
-
         /// <summary>Replaces this transform by another (a RectTransform added to the object), keeping place and values.</summary>
         internal void ReplaceWith(Transform other)
         {

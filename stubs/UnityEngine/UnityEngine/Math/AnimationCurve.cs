@@ -23,8 +23,6 @@ namespace UnityEngine
             }
         }
 
-        public int length => m_Curve.Length;
-
         public float Evaluate(float time)
         {
             if (m_Curve.Length == 0) return 0f;

@@ -6,7 +6,6 @@ namespace UnityEngine
         [SerializeField] bool m_Enabled = true;
         [SerializeField] Material m_Material;
         [SerializeField] int m_SortingOrder;
-        [SerializeField] string m_SortingLayerName = "Default";
         bool _materialIsInstance;
 
         public bool enabled
@@ -48,12 +47,5 @@ namespace UnityEngine
         {
             get { return m_SortingOrder; }
             set { m_SortingOrder = value; }
-        }
-
-        public string sortingLayerName
-        {
-            get { return m_SortingLayerName; }
-            set { m_SortingLayerName = value; }
-        }
-    }
+        }    }
 }
