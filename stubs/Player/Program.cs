@@ -1,4 +1,4 @@
-// Stand-in for the Unity player (host), not the product: the start. Boots the game, turns typed lines into key presses, prints what happens.
+// Stand-in for the Unity player (host), not the product: the start. Boots the game, turns typed lines into key presses and taps, prints what happens.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
