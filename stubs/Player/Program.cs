@@ -79,10 +79,7 @@ namespace Player
                 }
                 else if (words.Length == 1 && char.IsLetter(words[0][0]) && Enum.TryParse(words[0], true, out key))
                 {
-                    Host.PressKey(key);
-                    Frame();
-                    Host.ReleaseKey(key);
-                    Run(0.5f);
+                    Press(key);
                 }
                 else
                 {
@@ -107,15 +104,22 @@ namespace Player
 
         /// <summary>
         /// A touch at a point of the screen, given in fractions of its width and height from the
-        /// bottom-left corner: the mouse moves there, its left button is pressed for one frame,
-        /// then half a second runs.
+        /// bottom-left corner: the mouse moves there and its left button is pressed.
         /// </summary>
-        public static void Tap(float x, float y)
+        static void Tap(float x, float y)
         {
             Host.mousePosition = new Vector3(x * Screen.width, y * Screen.height, 0f);
-            Host.PressKey(KeyCode.Mouse0);
+            Press(KeyCode.Mouse0);
+        }
+
+        /// <summary>
+        /// A key pressed for one frame, then half a second.
+        /// </summary>
+        static void Press(KeyCode key)
+        {
+            Host.PressKey(key);
             Frame();
-            Host.ReleaseKey(KeyCode.Mouse0);
+            Host.ReleaseKey(key);
             Run(0.5f);
         }
 

@@ -41,7 +41,8 @@ namespace Player
         int _next;
 
         /// <summary>
-        /// The clip of a state, its events given as (time, function) or (time, function, float).
+        /// The clip of a state: the object it shows (or null) and its events as (time, function,
+        /// float handed to a function that takes one).
         /// </summary>
         public void Add(string state, GameObject shown, params (float time, string function, float parameter)[] events)
         {

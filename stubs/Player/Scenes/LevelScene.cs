@@ -193,7 +193,6 @@ namespace Player
             // gained counts up, a chest opens; then the player may go on.
             var clips = game.AddComponent<AnimatorClips>();
             clips.animator = winEvents.winAnim;
-            clips.Add("Wait", null);
             clips.Add("Win", win,
                 (0f, "EventResetPicrossAnimation", 0f),
                 (0f, "EventHideHighlightLines", 0f),
