@@ -27,10 +27,10 @@ public class AnimWinEvents : View {
         allowContinue = false;
 
         // Without a controller there is no state to rewind, so the grid stays as is; Play on the
-        // current tag restarts it and speed 0 freezes it on the first frame.
+        // current state at time 0 restarts it and speed 0 freezes it on the first frame.
         if (picrossAnim.runtimeAnimatorController != null) {
-            var tag = picrossAnim.GetCurrentAnimatorStateInfo(0).tagHash;
-            picrossAnim.Play(tag);
+            var state = picrossAnim.GetCurrentAnimatorStateInfo(0).fullPathHash;
+            picrossAnim.Play(state, 0, 0f);
             picrossAnim.speed = 0;
         }
 
@@ -42,8 +42,8 @@ public class AnimWinEvents : View {
     }
 
     public void EventPlayPicrossAnimation() {
-        var tag = picrossAnim.GetCurrentAnimatorStateInfo(0).tagHash;
-        picrossAnim.Play(tag);
+        var state = picrossAnim.GetCurrentAnimatorStateInfo(0).fullPathHash;
+        picrossAnim.Play(state);
         picrossAnim.speed = 1;
     }
 

@@ -376,6 +376,7 @@ public class GameStateLevel : GameState, IGridSelectorHandler, IInventoryViewDat
             }
 
             _monsters.Clear();
+            _monsterAnimatorList.Clear();
             if (_monsterBox != null)
             {
                 // One life per monster is reserved up front so that each monster has at least 1
@@ -597,7 +598,7 @@ public class GameStateLevel : GameState, IGridSelectorHandler, IInventoryViewDat
         // all.
         _monsterAnimatorList.AddRange(components);
 
-        if (_monsterAnimatorList.Count == 0)
+        if (components.Count == 0)
         {
             Debug.LogError("Missing Animator in monster prefab.");
         }

@@ -58,8 +58,10 @@ public static class GridDataLoader {
                 int ix = 0;
                 foreach (var piece in pieces) {
                     bool isBlack = piece.Equals("#");
-                    // A row with more tokens than the width throws before the length check.
-                    grid.cells[ix, counter - lineStart] = isBlack;
+                    // Tokens past the width are only counted, so the length check reports them.
+                    if (ix < width) {
+                        grid.cells[ix, counter - lineStart] = isBlack;
+                    }
                     ix++;
                 }
 

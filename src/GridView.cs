@@ -527,14 +527,13 @@ public class GridView : View, IGridView
             }
         }
 
-        // Indices 0 and the last are skipped, since those boundaries already have edge lines. With
-        // 10 columns the count is 3, and one strong line is drawn at column 5. With 12 columns the
-        // count is 3 as well, so the strong line is at 5 and boundary 10 gets neither kind of
-        // line.
+        // Index 0 and a last one on the edge are skipped, since those boundaries already have edge
+        // lines. With 10 columns the count is 3, and one strong line is drawn at column 5. With 12
+        // columns the count is 3 as well, and strong lines are drawn at 5 and 10.
         int groupVerticalCount = 1 + nHorizontalCell / 5;
         for (int ix = 0; ix < groupVerticalCount; ix++)
         {
-            if (ix == 0 || ix == groupVerticalCount - 1)
+            if (ix == 0 || ix * 5 == nHorizontalCell)
             {
                 continue;
             }
@@ -556,7 +555,7 @@ public class GridView : View, IGridView
         int groupHorizontalCount = 1 + nVerticalCell / 5;
         for (int iy = 0; iy < groupHorizontalCount; iy++)
         {
-            if (iy == 0 || iy == groupHorizontalCount - 1)
+            if (iy == 0 || iy * 5 == nVerticalCell)
             {
                 continue;
             }

@@ -27,7 +27,7 @@ public class InventoryButtonSelector : MonoBehaviour
         // Deselecting only hides the marker; its position stays unchanged.
         GetComponent<Image>().enabled = isSelected;
         
-        if (_anim != null)
+        if (_anim != null && animate)
             {
                 _anim.Play("active");
             }

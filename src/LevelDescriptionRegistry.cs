@@ -17,7 +17,7 @@ public class LevelDescriptionRegistry : ScriptableObject {
     /// </summary>
     public void Init() {
         for (int i = 0; i < descriptions.Count; i++) {
-            _descriptionMap[descriptionNames[i]] = descriptions[i];
+            _descriptionMap[descriptionNames[i].ToLower()] = descriptions[i];
         }
     }
 

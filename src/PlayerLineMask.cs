@@ -24,7 +24,7 @@ public struct PlayerLineMask
             {
                 SetEmpty(index);
             }
-            else if( cellMask.IsKnownAsFilled )
+            if( cellMask.IsKnownAsFilled )
             {
                 SetFilled(index);
             }

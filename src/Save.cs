@@ -89,9 +89,8 @@ public class Save {
         var path = _savePath;
         if (File.Exists(path)) {
             var json = File.ReadAllText(path);
-            // A save file written empty makes FromJson return null, which Migrate then
-            // dereferences.
-            return Migrate(JsonUtility.FromJson<Save>(json));
+            // A save file written empty makes FromJson return null: a new save takes its place.
+            return Migrate(JsonUtility.FromJson<Save>(json) ?? new Save(LAST_SAVE_VERSION));
         }
         // With no file a new save at the latest version is returned without being written.
         return new Save(LAST_SAVE_VERSION);

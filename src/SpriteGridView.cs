@@ -100,7 +100,11 @@ public class SpriteGridView : View, IGridView
         }
 
         // A per-grid copy of the side material, so the alpha set in LateUpdate fades only this
-        // grid's clues and not the shared asset.
+        // grid's clues and not the shared asset; the previous grid's copy is released.
+        if( _spriteSideMaterial != null )
+        {
+            Destroy( _spriteSideMaterial );
+        }
         _spriteSideMaterial = new Material( spriteSideMaterial );
         spriteSideAlpha = 1;
 
@@ -178,6 +182,7 @@ public class SpriteGridView : View, IGridView
 
         _lines.Clear();
         _highlightLines.Clear();
+        _cellsWithFX.Clear();
 
         _leftSideContainers.Clear();
         _topSideContainers.Clear();
@@ -281,11 +286,11 @@ public class SpriteGridView : View, IGridView
         }
 
         // Thick lines every five cells. Example: 20 cells gives 5 slots at 0,5,10,15,20, and only
-        // the inner 5, 10 and 15 are drawn.
+        // the inner 5, 10 and 15 are drawn; 8 cells gives 0 and 5, and 5 is drawn.
         int thickNHorizontal = 1 + nHorizontalCell / 5;
         for( int i = 0; i < thickNHorizontal; i++ )
         {
-            if( i != 0 && i != thickNHorizontal - 1 )
+            if( i != 0 && i * 5 != nHorizontalCell )
             {
                 float lineLength = gridHeight;
                 Vector3 pos = _botLeftPos + new Vector3( i * cellSize * 5f, lineLength * 0.5f );
@@ -305,7 +310,7 @@ public class SpriteGridView : View, IGridView
         int thickNVertical = 1 + nVerticalCell / 5;
         for( int i = 0; i < thickNVertical; i++ )
         {
-            if( i != 0 && i != thickNVertical - 1 )
+            if( i != 0 && i * 5 != nVerticalCell )
             {
                 float lineLength = gridWidth;
                 Vector3 pos = _botLeftPos + new Vector3( lineLength * 0.5f, i * cellSize * 5f );

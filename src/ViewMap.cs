@@ -293,10 +293,9 @@ public class ViewMap : View, IInteractable, IPathfindDelegate
             var wayTransform = _waypoints[0];
             var waypoint = wayTransform.GetComponent<Waypoint>();
             // Level counters: levelIndex counts all levels; levelIndexInBiome restarts when the
-            // biome changes. A first level in the first biome gets 1 here, a first level after a
-            // biome change gets 0.
+            // biome changes. The first level of each biome gets 0.
             var currentBiome = waypoint.biome;
-            var levelIndexInBiome = 0;
+            var levelIndexInBiome = -1;
             var levelIndex = 0;
             for (var i = 0; i < _waypoints.Count; ++i)
             {
@@ -518,15 +517,14 @@ public class ViewMap : View, IInteractable, IPathfindDelegate
 
         int count = waypointsRoot.childCount;
 
-        // Stops at count - 1, so the last child's links are neither cleared nor drawn.
-        for (int i = 0; i < count - 1; i++)
+        for (int i = 0; i < count; i++)
         {
 
             Transform ta = waypointsRoot.GetChild (i);
             ta.GetComponent<WaypointLinks>().ClearLinks();
         }
 
-        for (int i = 0; i < count - 1; i++)
+        for (int i = 0; i < count; i++)
         {
 
             Transform ta = waypointsRoot.GetChild (i);
@@ -571,19 +569,19 @@ public class ViewMap : View, IInteractable, IPathfindDelegate
         var waypointIndex = position.x;
         var waypoint = _waypoints[waypointIndex];
         var links = waypoint.GetComponent<WaypointLinks>();
-        if (links.leftLink)
+        if (links.leftLink && links.leftLink.Walkable)
         {
             neighbors.Add(HashPositionForPathfind(links.leftLink));
         }
-        if (links.rightLink)
+        if (links.rightLink && links.rightLink.Walkable)
         {
             neighbors.Add(HashPositionForPathfind(links.rightLink));
         }
-        if (links.upLink)
+        if (links.upLink && links.upLink.Walkable)
         {
             neighbors.Add(HashPositionForPathfind(links.upLink));
         }
-        if (links.downLink)
+        if (links.downLink && links.downLink.Walkable)
         {
             neighbors.Add(HashPositionForPathfind(links.downLink));
         }

@@ -18,8 +18,11 @@ public class ViewMapUI : View
 
 	public void ShowWaypointSelectButton(bool visible)
 	{
-		// The alpha alone is changed, so the hidden button keeps its place in the layout.
+		// The alpha, not the object, is changed, so the hidden button keeps its place in the layout;
+		// hidden, it takes no click or selection.
 		_waypointSelectButton.alpha = visible ? 1f : 0f;
+		_waypointSelectButton.interactable = visible;
+		_waypointSelectButton.blocksRaycasts = visible;
 	}
 
 	public void SetWaypointSelectText(string text)

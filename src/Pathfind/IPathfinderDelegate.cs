@@ -6,7 +6,8 @@ namespace Pathfind
 	{
 		int GetNeighborCount(int nodeUID);
 		/// <summary>
-		/// Takes no node id, so the index alone must identify which neighbor is meant.
+		/// Takes no node id: the index is that of a neighbor of the node last passed to
+		/// GetNeighborCount.
 		/// </summary>
 		int GetNeighbor(int index);
 	}

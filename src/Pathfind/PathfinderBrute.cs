@@ -37,7 +37,9 @@ namespace Pathfind
 
         private bool FindEndRecursive(int currentUID, int endUID)
         {
-            for (int i = 0, count = _delegate.GetNeighborCount(currentUID); i < count; i++)
+            // The count is asked again each time, since a deeper search selects other nodes and
+            // GetNeighbor answers for the node last counted.
+            for (int i = 0; i < _delegate.GetNeighborCount(currentUID); i++)
             {
                 int neighborUID = _delegate.GetNeighbor(i);
 

@@ -62,9 +62,12 @@ namespace TORVAVIO
             if (m_FadeSpeedSign != 0.0f)
             {
                 m_Mix += dt * 1f / m_FadeSpeed * m_FadeSpeedSign;
-                // The clamp stops the mix at the target, but the sign is never reset, so IsFading
-                // stays true after arrival.
+                // The clamp stops the mix at the target, where the fade ends.
                 m_Mix = Mathf.Clamp(m_Mix, 0f, 1f);
+                if (m_Mix == (m_FadeSpeedSign > 0f ? 1f : 0f))
+                {
+                    m_FadeSpeedSign = 0f;
+                }
             }
         }
 

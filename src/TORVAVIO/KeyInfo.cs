@@ -39,11 +39,10 @@ namespace TORVAVIO
                     return KeyCode.JoystickButton6;
                 case PadKeyCode.Start:
                     return KeyCode.JoystickButton7;
-                // LB and RB map to 5 and 4 respectively, the reverse of their numeric order.
                 case PadKeyCode.LB:
-                    return KeyCode.JoystickButton5;
-                case PadKeyCode.RB:
                     return KeyCode.JoystickButton4;
+                case PadKeyCode.RB:
+                    return KeyCode.JoystickButton5;
             }
             return KeyCode.None;
         }

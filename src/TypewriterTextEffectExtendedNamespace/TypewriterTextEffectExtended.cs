@@ -190,8 +190,8 @@ namespace TypewriterTextEffectExtendedNamespace
 
 		private void AfterDelay()
 		{
-			// A zero AfterCursorDelay returns before CancelInvoke, so the flashing never stops.
-			if(AfterCursorDelay == 0f)
+			// A zero AfterCursorDelay keeps the cursor flashing, unless it is not shown after printing.
+			if(AfterCursorDelay == 0f && ShowCursorAfter)
 			{
 				return;
 			}

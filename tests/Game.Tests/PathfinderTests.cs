@@ -65,4 +65,38 @@ public class PathfinderTests
         Assert.Equal(0, cost);
         Assert.Empty(path);
     }
+
+    // Nodes with their neighbors; GetNeighbor answers for the node last counted.
+    class Graph : IPathfinderDelegate
+    {
+        readonly int[][] _neighbors;
+        int _node;
+
+        public Graph(params int[][] neighbors)
+        {
+            _neighbors = neighbors;
+        }
+
+        public int GetNeighborCount(int nodeUID)
+        {
+            _node = nodeUID;
+            return _neighbors[nodeUID].Length;
+        }
+
+        public int GetNeighbor(int index)
+        {
+            return _neighbors[_node][index];
+        }
+    }
+
+    [Fact]
+    public void TheBruteSearchBacksOutOfADeadEndAndGoesOnFromTheNodeItLeft()
+    {
+        // 0 leads to the dead end 1 -> 3 and to 2 -> 4.
+        var graph = new Graph(new[] { 1, 2 }, new[] { 3 }, new[] { 4 }, new int[0], new int[0]);
+        var path = new List<int>();
+
+        Assert.True(new PathfinderBrute().FindPath(graph, 0, 4, path));
+        Assert.Equal(new[] { 2, 4 }, path);
+    }
 }

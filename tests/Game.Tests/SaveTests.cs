@@ -62,7 +62,7 @@ public class SaveTests : IDisposable
     }
 
     [Fact]
-    public void ASaveOlderThanVersion2IsReplacedByANewOne()
+    public void ASaveOlderThanVersion2OrAnEmptyFileIsReplacedByANewOne()
     {
         File.WriteAllText(SavePath, "{\"version\":1,\"gender\":1,\"gold\":500,\"map\":{\"currentWaypointIndex\":3}}");
 
@@ -71,6 +71,9 @@ public class SaveTests : IDisposable
         Assert.Equal(Gender.None, save.GetGender());
         Assert.Equal(10, save.Gold);
         Assert.Equal(0, save.map.currentWaypointIndex);
+
+        File.WriteAllText(SavePath, "");
+        Assert.Equal(10, Save.Read().Gold);
     }
 
     [Fact]

@@ -36,13 +36,18 @@ public class LevelJobTests
         Assert.Equal(gold + 1, game.save.Gold);
 
         // Every line finished kills the monsters: the level is won, done and saved. The win
-        // centres the grid and grows it to its reveal size, plays the picture and counts the gold
-        // gained up to the reward.
+        // centres the grid and grows it to its reveal size, plays the picture from its start and
+        // counts the gold gained up to the reward. (Unity puts the picture's animator in its
+        // controller's state; the stand-in has none, so the test does.)
+        var grid = GameRun.Find<SpriteGridView>();
+        grid.endAnimation.Play("Picture", 0, 0.5f);
         var solution = LevelSolution.Fill("village01");
         GameRun.Run(3f);
-        var grid = GameRun.Find<SpriteGridView>();
         Assert.Equal(GameRun.Find<AnimWinEvents>().centerGridAnim.target.position, grid.transform.position);
         Assert.Equal(grid.ScaleBeforeReveal, grid.transform.localScale.x, 3);
+        var picture = grid.endAnimation.GetCurrentAnimatorStateInfo(0);
+        Assert.True(picture.IsName("Picture"));
+        Assert.Equal(0f, picture.normalizedTime);
         Assert.Equal(1f, grid.endAnimation.speed);
         Assert.Equal(solution.GetLineToFindCount().ToString(), GainedGoldText());
         GameRun.Press(KeyCode.Return);
@@ -151,6 +156,10 @@ public class LevelJobTests
         Assert.Equal(hurt, box.hpFill1.fillAmount);
         GameRun.Press(KeyCode.S);
         Assert.Equal(hurt, box.hpFill3.fillAmount);
+
+        // A pad's left bumper (button 4) does what D does.
+        GameRun.Press(KeyCode.JoystickButton4);
+        Assert.Equal(hurt, box.hpFill1.fillAmount);
     }
 
     [Fact]
@@ -301,6 +310,22 @@ public class LevelJobTests
     }
 
     // The level rules these jobs rest on
+
+    [Fact]
+    public void Grid_ThickLinesFallEveryFiveCellsInside_EvenWhenTheSizeIsNoMultipleOfFive()
+    {
+        GameRun.Boot(config: MonsterLevel);
+        var grid = GameRun.Find<SpriteGridView>();
+        var data = new GridData();
+        data.Alloc(8, 12);
+
+        grid.Generate(Resources.Load<BiomeData>("Biomes/Village").style, data);
+
+        // One thick line after the fifth column; two, after rows 5 and 10.
+        var thick = grid.rootGrid.GetComponentsInChildren<SpriteRenderer>().Where(line => line.sortingOrder == 1).ToList();
+        Assert.Single(thick, line => line.size.x < line.size.y);
+        Assert.Equal(2, thick.Count(line => line.size.x > line.size.y));
+    }
 
     [Fact]
     public void Grid_TheFirstCellOfADragPicksTheInteraction_ALockedCrossNeverChanges()

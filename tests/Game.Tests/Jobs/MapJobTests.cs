@@ -26,9 +26,23 @@ public class MapJobTests
         GameRun.Press(KeyCode.RightArrow);
         GameRun.Run(2f);
         Assert.Equal(1, map.CurrentWaypointIndex);
+        // The banner numbers the first level of the first biome 1.
+        Assert.Equal("N°1 - 5x5", GameRun.Find<MapBannerView>().textLevelDetails.text);
 
         GameRun.Press(KeyCode.RightArrow);
         GameRun.Run(2f);
+        Assert.Equal(1, map.CurrentWaypointIndex);
+    }
+
+    [Fact]
+    public void Walk_ATapOnAWaypointBeyondALockedOneIsNotReached()
+    {
+        // plain01 is done, but the shop, village03 and the plain's teleporter before it are locked.
+        ContinueToMap(GameRun.SaveJson(new[] { "village01", "plain01" }, waypoint: 1));
+        var map = GameRun.Find<ViewMap>();
+        var plain01 = Camera.main.WorldToViewportPoint(map.GetWaypoint(6).transform.position);
+        GameRun.Tap(plain01.x, plain01.y);
+        GameRun.Run(5f);
         Assert.Equal(1, map.CurrentWaypointIndex);
     }
 

@@ -5,6 +5,7 @@ namespace UnityEngine
     {
         [SerializeField] float m_Alpha = 1f;
         [SerializeField] bool m_Interactable = true;
+        [SerializeField] bool m_BlocksRaycasts = true;
         [SerializeField] bool m_IgnoreParentGroups;
 
         public float alpha
@@ -17,6 +18,13 @@ namespace UnityEngine
         {
             get { return m_Interactable; }
             set { m_Interactable = value; }
+        }
+
+        /// <summary>Nothing casts rays here: only kept.</summary>
+        public bool blocksRaycasts
+        {
+            get { return m_BlocksRaycasts; }
+            set { m_BlocksRaycasts = value; }
         }
 
         public bool ignoreParentGroups
