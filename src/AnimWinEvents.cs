@@ -35,9 +35,9 @@ public class AnimWinEvents : View {
         }
 
         // The sorting group is optional; when present its order is reset to 0.
-        var grid = gridView.GetComponent<SortingGroup>();
-        if (grid != null) {
-            grid.sortingOrder = 0;
+        var sortingGroup = gridView.GetComponent<SortingGroup>();
+        if (sortingGroup != null) {
+            sortingGroup.sortingOrder = 0;
         }
     }
 

@@ -25,10 +25,10 @@ public class Binder
     public void UnregisterUnique(object o)
     {
         var type = o.GetType();
-        object ret;
+        object registered;
         // Removes only the instance that is registered, so a stale object can't unregister its
         // replacement.
-        if (_uniqueInstances.TryGetValue(type, out ret) && ret == o)
+        if (_uniqueInstances.TryGetValue(type, out registered) && registered == o)
         {
             _uniqueInstances.Remove(type);
         }

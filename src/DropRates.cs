@@ -25,16 +25,16 @@ public class DropRates : ScriptableObject {
             }
 
             float rand = Random.Range(0, allWeigths);
-            int itemId = 0;
+            int itemIndex = 0;
             // A roll equal to a weight boundary goes to the earlier item.
-            for (; itemId < items.Count; itemId++) {
-                ItemDrop itemDrop = items[itemId];
+            for (; itemIndex < items.Count; itemIndex++) {
+                ItemDrop itemDrop = items[itemIndex];
                 if (rand <= itemDrop.weight)
                     break;
                 rand -= itemDrop.weight;
             }
             // Throws when the list is empty.
-            return items[itemId].itemID;
+            return items[itemIndex].itemID;
         }
     }
 

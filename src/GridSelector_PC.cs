@@ -97,7 +97,7 @@ public class GridSelector_PC : IInteractable, IGridSelector {
         
         if (isMouseAndKeyboardMode) {
 
-            bool moved = false;
+            bool isFirstInteraction = false;
             bool mouseLeftDown = inputs.GetTouchDown(0);
             bool mouseRightDown = inputs.GetTouchDown(1);
             bool mouseLeft = inputs.GetTouch(0);
@@ -116,7 +116,7 @@ public class GridSelector_PC : IInteractable, IGridSelector {
                 // A press starts a drag only while the other button is up, so pressing both at
                 // once does not switch action mid-drag.
                 if (mouseLeftDown && !mouseRight) {
-                    moved = true;
+                    isFirstInteraction = true;
                     _currentMouseButton = 0;
                     _mouseInitialSelection = gridCoords;
                     _hasInitialSelection = true;
@@ -125,7 +125,7 @@ public class GridSelector_PC : IInteractable, IGridSelector {
                     _gridView.Select(_selection.x, _selection.y);
                 }
                 else if (mouseRightDown && !mouseLeft) {
-                    moved = true;
+                    isFirstInteraction = true;
                     _currentMouseButton = 1;
                     _mouseInitialSelection = gridCoords;
                     _hasInitialSelection = true;
@@ -173,7 +173,7 @@ public class GridSelector_PC : IInteractable, IGridSelector {
 
                     // A true result means the action was used, so later cells in the drag pass
                     // None until a new press.
-                    if (_interactionHandler?.SelectCell(_selection, _currentInteraction, moved) == true) {
+                    if (_interactionHandler?.SelectCell(_selection, _currentInteraction, isFirstInteraction) == true) {
                         _currentInteraction = SelectorInteraction.None;
                     }
                 }

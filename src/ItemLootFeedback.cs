@@ -23,18 +23,18 @@ public class ItemLootFeedback : MonoBehaviour
     public void PlayAnim(Transform moveTarget, ItemID itemID)
     {
         this.itemID = itemID;
-        var l_sprite = ItemDB.Get().Find(itemID).pictogram;
+        var pictogram = ItemDB.Get().Find(itemID).pictogram;
 
         var image = GetComponent<Image>();
         if (image != null)
         {
-            image.sprite = l_sprite;
+            image.sprite = pictogram;
         }
 
         var spriteRenderer = GetComponent<SpriteRenderer>();
         if (spriteRenderer != null)
         {
-            spriteRenderer.sprite = l_sprite;
+            spriteRenderer.sprite = pictogram;
         }
 
 

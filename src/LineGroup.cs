@@ -76,9 +76,9 @@ public class LineGroupSolver
 
     static bool AnyGroupContains(List<LineGroup> groupList, int index)
     {
-        foreach (var l_group in groupList)
+        foreach (var group in groupList)
         {
-            if (l_group.Contains(index))
+            if (group.Contains(index))
                 return true;
         }
 
@@ -110,8 +110,8 @@ public class LineGroupSolver
     {
         for (int i = 0; i < groupSizes.Count; ++i)
         {
-            var v_groupSize = groupSizes[i];
-            var maxIndex = lineLength - v_groupSize;
+            var groupSize = groupSizes[i];
+            var maxIndex = lineLength - groupSize;
 
             for (int j = (i+1); j < groupSizes.Count; ++j)
                 maxIndex -= 1 + groupSizes[j];

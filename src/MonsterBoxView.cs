@@ -103,15 +103,15 @@ public class MonsterBoxView : MonoBehaviour
     /// </summary>
     public Transform GetMonsterLootDummy(int index, int monsterCountAtStart)
     {
-        bool single = monsterCountAtStart == 2;
+        bool useBisDummies = monsterCountAtStart == 2;
         switch (index)
         {
             case 1:
-                return single ? monsterLootDummy2Bis : monsterLootDummy2;
+                return useBisDummies ? monsterLootDummy2Bis : monsterLootDummy2;
             case 2:
                 return monsterLootDummy3;
             default:
-                return single ? monsterLootDummyBis : monsterLootDummy;
+                return useBisDummies ? monsterLootDummyBis : monsterLootDummy;
         }
     }
 

@@ -351,8 +351,8 @@ public class ShopView : View
         inv.RemoveAt(index);
         save.SetInventory(inv);
 
-        ItemDB.Item itemDB = ItemDB.Get().Find(itemID);
-        int sellPrice = itemDB.sellPrice;
+        ItemDB.Item soldItem = ItemDB.Get().Find(itemID);
+        int sellPrice = soldItem.sellPrice;
         save.Gold += sellPrice;
 
         RefreshView();

@@ -30,7 +30,7 @@ public class UIFollowWorldObject : MonoBehaviour
         // until one exists.
         if (camera != null && canvasRect != null)
         {
-            _tr.anchoredPosition = WorldToCanvasPosition(canvasRect, camera, worldTarget.position);
+            _tr.anchoredPosition = WorldToCanvasPosition(canvasRect, camera, pos);
         }
     }
 
@@ -38,21 +38,21 @@ public class UIFollowWorldObject : MonoBehaviour
     {
         //Vector position (percentage from 0 to 1) considering camera size.
         //For example (0,0) is lower left, middle is (0.5,0.5)
-        Vector2 temp = camera.WorldToViewportPoint(position);
+        Vector2 canvasPosition = camera.WorldToViewportPoint(position);
 
         //Calculate position considering our percentage, using our canvas size
         //So if canvas size is (1100,500), and percentage is (0.5,0.5), current value will be (550,250)
-        temp.x *= canvas.sizeDelta.x;
-        temp.y *= canvas.sizeDelta.y;
+        canvasPosition.x *= canvas.sizeDelta.x;
+        canvasPosition.y *= canvas.sizeDelta.y;
 
         //The result is ready, but, this result is correct if canvas recttransform pivot is 0,0 - left lower corner.
-        //But in реальности canvas recttransform pivot is not (0,0), but (0.5,0.5). So we need to correct our value.
-        temp.x -= canvas.sizeDelta.x * canvas.pivot.x;
+        //But in reality canvas recttransform pivot is not (0,0), but (0.5,0.5). So we need to correct our value.
+        canvasPosition.x -= canvas.sizeDelta.x * canvas.pivot.x;
         // With canvas (1100,500) and pivot (0.5,0.5), viewport (0.5,0.5) gives (550,250) minus
         // (550,250) = (0,0), the canvas centre. The result is measured from the canvas pivot, so
         // this element's anchors should sit there.
-        temp.y -= canvas.sizeDelta.y * canvas.pivot.y;
+        canvasPosition.y -= canvas.sizeDelta.y * canvas.pivot.y;
 
-        return temp;
+        return canvasPosition;
     }
 }

@@ -149,9 +149,7 @@ public class ViewMap : View, IInteractable, IPathfindDelegate
             {
                 return;
             } 
-            // Despite the name, this is true while the player is mid-walk, i.e. current and
-            // destination differ.
-            var sameDestination = _currentWaypoint != _destinationWaypoint;
+            var isWalking = _currentWaypoint != _destinationWaypoint;
             var currentLinks = _currentWaypoint.GetComponent<WaypointLinks>();
             var destinationLinks = w.GetComponent<WaypointLinks>();
             // Waypoints are pathfinder nodes keyed by UID, which Awake sets to the waypoint's
@@ -163,7 +161,7 @@ public class ViewMap : View, IInteractable, IPathfindDelegate
                 // Mid-walk, the player stands between _currentWaypoint and the first queued stop;
                 // if the new path does not already head there, the current waypoint is kept in the
                 // queue so the player walks back to it first.
-                if (sameDestination)
+                if (isWalking)
                 {
                     // Index 1 is read because the path begins at the current waypoint; a positive
                     // step count implies at least two entries.
@@ -188,7 +186,7 @@ public class ViewMap : View, IInteractable, IPathfindDelegate
             {
                 // No path found while walking: swap the two ends so the player turns around and
                 // returns to the waypoint just left.
-                if (sameDestination)
+                if (isWalking)
                 {
                     var destinationWaypoint = _destinationWaypoint;
                     _destinationWaypoint = _currentWaypoint;
@@ -219,8 +217,8 @@ public class ViewMap : View, IInteractable, IPathfindDelegate
     public WaypointLinks GetWaypointLinks(int index)
     {
         var waypointTransform = _waypoints[index];
-        var waypoint = waypointTransform.GetComponent<WaypointLinks>();
-        return waypoint;
+        var links = waypointTransform.GetComponent<WaypointLinks>();
+        return links;
     }
 
     public int GetWaypointCount()
@@ -236,9 +234,9 @@ public class ViewMap : View, IInteractable, IPathfindDelegate
     public int SetLastNavigableLevelIndex(int lastUnlockedLevelIndex)
     {
         var levelIndex = 0;
-        var waypoints = _waypoints.Count;
+        var waypointCount = _waypoints.Count;
         var lastWaypointOnMap = _waypoints.Count - 1;
-        for (var i = 0; i < waypoints; ++i)
+        for (var i = 0; i < waypointCount; ++i)
         {
             var waypointTransform = _waypoints[i];
             var waypoint = waypointTransform.GetComponent<Waypoint>();
@@ -520,23 +518,23 @@ public class ViewMap : View, IInteractable, IPathfindDelegate
         for (int i = 0; i < count; i++)
         {
 
-            Transform ta = waypointsRoot.GetChild (i);
-            ta.GetComponent<WaypointLinks>().ClearLinks();
+            Transform waypointTransform = waypointsRoot.GetChild (i);
+            waypointTransform.GetComponent<WaypointLinks>().ClearLinks();
         }
 
         for (int i = 0; i < count; i++)
         {
 
-            Transform ta = waypointsRoot.GetChild (i);
+            Transform waypointTransform = waypointsRoot.GetChild (i);
 
-            WaypointLinks t = ta.GetComponent<WaypointLinks>();
-            t.ResolveLinkPerDirection();
-            for(int j = 0; j < t.links.Length; ++j) {
-                if (t.links[j] != null) {
+            WaypointLinks waypointLinks = waypointTransform.GetComponent<WaypointLinks>();
+            waypointLinks.ResolveLinkPerDirection();
+            for(int j = 0; j < waypointLinks.links.Length; ++j) {
+                if (waypointLinks.links[j] != null) {
                     // Each link sprite sits at the source waypoint, is rotated toward the target
                     // and is scaled on x to the distance between them; the prefab is assumed to be
                     // one unit long along +x.
-                    Vector3 delta = t.links[j].transform.position - ta.position;
+                    Vector3 delta = waypointLinks.links[j].transform.position - waypointTransform.position;
                     float magnitude = delta.magnitude;
                     Vector3 n = delta.normalized;
                     Vector3 v3 = new Vector3(1,0,0);
@@ -548,7 +546,7 @@ public class ViewMap : View, IInteractable, IPathfindDelegate
                     // vertical direction.
                     float s = d > 0 ? -1 : 1;
                     Quaternion rot = Quaternion.AngleAxis(alpha * s, new Vector3 (0,0,-1));
-                    var linkGo = Instantiate(linkPrefab, ta.position, rot, waypointsRoot) as GameObject;
+                    var linkGo = Instantiate(linkPrefab, waypointTransform.position, rot, waypointsRoot);
                     linkGo.name = "Link";
                     linkGo.transform.localScale = new Vector3(magnitude, 1f, 1f);
                 }

@@ -42,8 +42,8 @@ public class ViewTitle : View
     
 	private void RefreshContinueButton()
 	{
-		var textKey = _canContinue ? ScriptLocalization.BTN_CONTINUE : ScriptLocalization.BTN_START_GAME;
-		textNewOrContinue.text = textKey;
+		var buttonText = _canContinue ? ScriptLocalization.BTN_CONTINUE : ScriptLocalization.BTN_START_GAME;
+		textNewOrContinue.text = buttonText;
 	}
 	
 	protected override void OnEnable() {

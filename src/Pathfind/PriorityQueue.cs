@@ -58,7 +58,7 @@ namespace Pathfind
         /// </summary>
         public T Pop()
         {
-            var temp = _data[0];
+            var root = _data[0];
 
             int count = _data.Count - 1;
             // The last item moves to the root and then sinks down. With one item, it is copied
@@ -92,7 +92,7 @@ namespace Pathfind
                 i = offspring;
             }
                 
-            return temp.value;
+            return root.value;
         }
 
         public void Clear()

@@ -18,7 +18,7 @@ namespace TORVAVIO
         public bool IsFullChannel2 => Channel1 < float.Epsilon;
         private float m_Mix;
         private float m_FadeSpeedSign;
-        private float m_FadeSpeed;
+        private float m_FadeDuration;
 
         /// <summary>
         /// Fades to channel 1 over the given duration.
@@ -34,9 +34,8 @@ namespace TORVAVIO
                 return;
             }
             m_FadeSpeedSign = -1;
-            // Despite the name this holds the duration; Update divides by it, so 2 seconds moves
-            // the mix by 0.5 per second.
-            m_FadeSpeed = Mathf.Max(0.0001f, duration);
+            // Update divides by the duration, so 2 seconds moves the mix by 0.5 per second.
+            m_FadeDuration = Mathf.Max(0.0001f, duration);
         }
 
         /// <summary>
@@ -51,7 +50,7 @@ namespace TORVAVIO
                 return;
             }
             m_FadeSpeedSign = 1;
-            m_FadeSpeed = Mathf.Max(0.0001f, duration);
+            m_FadeDuration = Mathf.Max(0.0001f, duration);
         }
 
         /// <summary>
@@ -61,7 +60,7 @@ namespace TORVAVIO
         {
             if (m_FadeSpeedSign != 0.0f)
             {
-                m_Mix += dt * 1f / m_FadeSpeed * m_FadeSpeedSign;
+                m_Mix += dt / m_FadeDuration * m_FadeSpeedSign;
                 // The clamp stops the mix at the target, where the fade ends.
                 m_Mix = Mathf.Clamp(m_Mix, 0f, 1f);
                 if (m_Mix == (m_FadeSpeedSign > 0f ? 1f : 0f))

@@ -62,10 +62,10 @@ namespace TypewriterTextEffectExtendedNamespace
 		private Text text;															// reference to Text component
 		private string OriginalText;												// reference to a string, containing the original text
 		
-		private string t1;															// a string containing the part of an original text being printed at the moment
+		private string printedText;													// a string containing the part of an original text being printed at the moment
 																					// it's a string, which is set to the text component text	
 		private IEnumerator coroutine;												// inner coroutine's reference		
-		private bool ok = false;													// true if all the required components are ok and there is an original string and speed>0
+		private bool isReady = false;												// true if all the required components are ok and there is an original string and speed>0
 		
 		private bool skip;
 		
@@ -102,7 +102,7 @@ namespace TypewriterTextEffectExtendedNamespace
 			// check's if there is a text, so we can get OriginalText
 			OriginalText = text.text;
 			
-			// Stops setup with ok still false, so Update never interrupts or skips this text.
+			// Stops setup with isReady still false, so Update never interrupts or skips this text.
 			if (OriginalText.Length == 0)	// if there is no text in the text component
 			{
 				Debug.Log("Text doesn't contain any characters!");
@@ -129,11 +129,10 @@ namespace TypewriterTextEffectExtendedNamespace
 			// hidden-cursor frame keeps the same width when FixAlgn is set.
 			if(CursorSymbol != null)
 			{
-				var temp = " ";
-				CursorFix = new string(temp.ToCharArray()[0], CursorSymbol.Length);
+				CursorFix = new string(' ', CursorSymbol.Length);
 			}	
 			
-			ok = true;
+			isReady = true;
 		}
 		
 		
@@ -147,7 +146,7 @@ namespace TypewriterTextEffectExtendedNamespace
 		
 		public void SetOriginalText(string text)
 		{
-			// Only replaces the source string; n, t1 and any printing already under way are left
+			// Only replaces the source string; n, printedText and any printing already under way are left
 			// as they are.
 			this.OriginalText = text;
 		}
@@ -157,7 +156,7 @@ namespace TypewriterTextEffectExtendedNamespace
 		private void OnEnable()
 		{			
 			skip = false;
-			// A fresh iterator on every enable; OnDisable resets n and t1, so printing restarts
+			// A fresh iterator on every enable; OnDisable resets n and printedText, so printing restarts
 			// from the first character.
 			coroutine = SetText();
 
@@ -197,7 +196,7 @@ namespace TypewriterTextEffectExtendedNamespace
 			}
 			
 			// sets a final (original) text, so we could "destroy" the cursor after writing it
-			text.text = t1;
+			text.text = printedText;
 			
 			// disables cursor
 			CancelInvoke();
@@ -275,7 +274,7 @@ namespace TypewriterTextEffectExtendedNamespace
 		// UPDATE: checks for skip and interrupt
 		private void Update()
 		{
-			if(ok == false)	// if there is some errors
+			if(isReady == false)	// if there is some errors
 				return;		// should just skip execution of anything
 					
 			// CancelInvoke also drops a pending Delay, so an interrupt during the start delay
@@ -284,8 +283,8 @@ namespace TypewriterTextEffectExtendedNamespace
 			{
 				StopCoroutine(coroutine);
 				CancelInvoke();
-				t1 = OriginalText;
-				text.text = t1;
+				printedText = OriginalText;
+				text.text = printedText;
 				skip = false;
 			}
 		}
@@ -301,15 +300,15 @@ namespace TypewriterTextEffectExtendedNamespace
 					if (n < OriginalText.Length-1)
 					{
 						n++;
-						t1 = t1 + OriginalText[n].ToString();
-						text.text = t1;
+						printedText = printedText + OriginalText[n].ToString();
+						text.text = printedText;
 
 						// extension
 						if (_cursor == true && Cursor == true)
 						{
 							// The cursor follows the typed text only on frames where the flashing
 							// has it visible.
-							text.text = t1 + CursorSymbol;
+							text.text = printedText + CursorSymbol;
 						}
 
 						PlaySound();
@@ -324,7 +323,7 @@ namespace TypewriterTextEffectExtendedNamespace
 						if (Cursor == true)
 						{
 							// The final frame always draws the cursor, whatever the flash state.
-							text.text = t1 + CursorSymbol;
+							text.text = printedText + CursorSymbol;
 						}
 
 						EndOfPrinting();
@@ -338,13 +337,13 @@ namespace TypewriterTextEffectExtendedNamespace
 					{
 						n++;
 						// Characters are prepended from the end, so "abc" shows "c", "bc", "abc".
-						t1 = OriginalText[OriginalText.Length-1-n].ToString() + t1;
-						text.text = t1;
+						printedText = OriginalText[OriginalText.Length-1-n].ToString() + printedText;
+						text.text = printedText;
 						
 						// extension
 						if (_cursor == true && Cursor == true)
 						{
-							text.text = CursorSymbol + t1;
+							text.text = CursorSymbol + printedText;
 						}
 						
 						PlaySound();
@@ -358,7 +357,7 @@ namespace TypewriterTextEffectExtendedNamespace
 						// extension
 						if (Cursor == true)
 						{
-							text.text = CursorSymbol + t1;
+							text.text = CursorSymbol + printedText;
 						}
 						
 						EndOfPrinting();
@@ -375,11 +374,11 @@ namespace TypewriterTextEffectExtendedNamespace
 			{
 				if(_cursor == true)		// if cursor is there
 				{
-					text.text = t1 + CursorSymbol;
+					text.text = printedText + CursorSymbol;
 				}
 				else					// if cursor is not there
 				{
-					text.text = t1;
+					text.text = printedText;
 
 					if(FixAlgn)
 					{
@@ -391,11 +390,11 @@ namespace TypewriterTextEffectExtendedNamespace
 			{
 				if(_cursor == true)		// if cursor is there
 				{
-					text.text = CursorSymbol + t1;
+					text.text = CursorSymbol + printedText;
 				}
 				else					// if cursor is not there
 				{
-					text.text = t1;
+					text.text = printedText;
 
 					if(FixAlgn)
 					{
@@ -418,7 +417,7 @@ namespace TypewriterTextEffectExtendedNamespace
 			// starts over.
 			StopCoroutine(coroutine);
 			CancelInvoke();		// stopping the cursor
-			t1 = null;
+			printedText = null;
 			
 			// clears the text
 			if(text != null)
