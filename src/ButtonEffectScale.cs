@@ -32,7 +32,7 @@ public class ButtonEffectScale : MonoBehaviour, IPointerDownHandler, IPointerUpH
     {
         if (inputAction != InputAction.NONE)
         {
-            var game = TORVAVIO.SingletonBehaviour<Game>.Get();
+            var game = Game.Get();
             _maintainedByAction = game.inputs.GetAction(inputAction);
             RefreshVisual(_maintainedByPointer, _maintainedByAction);
         }

@@ -45,7 +45,7 @@ public class DropSystem
         _delay = cvars.GetNoDropBeforeTime(gridWidth);
 
         this.dropCount = 0;
-        this._rates = TORVAVIO.SingletonBehaviour<Game>.Get().dropRates;
+        this._rates = Game.Get().dropRates;
         this._biomeID = biomeID;
         this._handler = handler;
     }

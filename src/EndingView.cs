@@ -11,7 +11,7 @@ public class EndingView : View
 {
     void Update()
     {
-        var inputs = TORVAVIO.SingletonBehaviour<Game>.Get().inputs;
+        var inputs = Game.Get().inputs;
         if (inputs.GetTouchDown() || inputs.GetActionStart(InputAction.UI_OK))
         {
             EventDispatcher.global.Send(new EndingFinishedEvent());

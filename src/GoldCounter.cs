@@ -11,7 +11,7 @@ public class GoldCounter : View
     protected override void OnEnable()
     {
         base.OnEnable();
-        var save = TORVAVIO.SingletonBehaviour<Game>.Get().save;
+        var save = Game.Get().save;
         save.onGoldChanged += OnGoldChanged;
         OnGoldChanged(save.Gold);
     }
@@ -19,7 +19,7 @@ public class GoldCounter : View
     protected override void OnDisable()
     {
         base.OnDisable();
-        var game = TORVAVIO.SingletonBehaviour<Game>.Get();
+        var game = Game.Get();
 
         // Game may already be destroyed during teardown, so it is checked for null before
         // unsubscribing.

@@ -14,7 +14,7 @@ public class InventoryButton : UnityEngine.UI.Button, IPointerEnterHandler
     public override void OnPointerEnter( PointerEventData eventData )
     {
         base.OnPointerEnter( eventData );
-        if( TORVAVIO.SingletonBehaviour<Game>.Get().inputs.IsMouseAndKeyboardMode() && SelectOnHover )
+        if( Game.Get().inputs.IsMouseAndKeyboardMode() && SelectOnHover )
         {
             Select();
         }

@@ -36,18 +36,18 @@ public class StatusFrozen : MonoBehaviour
         {
             fxRoot.SetActive(true);
             _animator.Play("appear");
-            TORVAVIO.SingletonBehaviour<AudioEventManager>.Get().Play(sfxAppear);
+            AudioEventManager.Get().Play(sfxAppear);
 
-            var game = TORVAVIO.SingletonBehaviour<Game>.Get();
+            var game = Game.Get();
             game.vibrations.Play(VibrationType.Ice);
         }
         else
         {
             // fxRoot is left active here; the "disappear" animation has to hide the effect itself.
             _animator.Play("disappear");
-            TORVAVIO.SingletonBehaviour<AudioEventManager>.Get().Play(sfxDisappear);
+            AudioEventManager.Get().Play(sfxDisappear);
 
-            var game = TORVAVIO.SingletonBehaviour<Game>.Get();
+            var game = Game.Get();
             game.vibrations.Play(VibrationType.Ice);
         }
     }
