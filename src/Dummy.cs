@@ -10,7 +10,7 @@ public class Dummy : MonoBehaviour {
 	/// when none matches.
 	/// </summary>
 	public static Dummy FindInChildren(Transform root, DummyID id) {
-		var result = (Dummy)null;
+		Dummy result = null;
 		var dummies = ListPool<Dummy>.Use();
 		root.GetComponentsInChildren<Dummy>(dummies);
 		

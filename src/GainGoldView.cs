@@ -51,8 +51,7 @@ public class GainGoldView : MonoBehaviour
         var level = Game.models.Find<LevelStateModel>();
         if (level != null)
         {
-            var rewardGold = level.rewardGold;
-            Play(0, rewardGold, COUNTER_TIME_STEP);
+            Play(0, level.rewardGold, COUNTER_TIME_STEP);
         }
         else
         {

@@ -315,8 +315,7 @@ public class GameStateLevel : GameState, IGridSelectorHandler, IInventoryViewDat
             _gridSelector.Select(0, 0);
             _gridSelector.Interactable = true;
 
-            RuntimeAnimatorController anim = _content.animation;
-            gridView.endAnimation.runtimeAnimatorController = anim;
+            gridView.endAnimation.runtimeAnimatorController = _content.animation;
             // The end animation is held at speed 0 so it does not play before the win.
             gridView.endAnimation.speed = 0.0f;
 
@@ -383,7 +382,7 @@ public class GameStateLevel : GameState, IGridSelectorHandler, IInventoryViewDat
                 // life even if its weight is zero. lifeWeigth sums only the weights of the
                 // monsters present and is the divisor below, so it must not be zero.
                 int remainingLife = _numLineToFind - _content.MonsterCount;
-                int remainingLifeCopy = _numLineToFind;
+                int unassignedLife = _numLineToFind;
                 int lifeWeigth = _content.monsterLifeWeigth;
                 if (_content.MonsterCount > 1)
                     lifeWeigth += _content.monsterLifeWeigth2;
@@ -407,7 +406,7 @@ public class GameStateLevel : GameState, IGridSelectorHandler, IInventoryViewDat
                     // 8) = 7.
                     int monsterRest = (int)((_content.monsterLifeWeigth * 1.0f) / (lifeWeigth * 1.0f) * remainingLife);
                     monsterLife += monsterRest;
-                    remainingLifeCopy -= monsterLife;
+                    unassignedLife -= monsterLife;
 
                     _monsters.Add(new MonsterInstance(_monsterBox.GetMonsterRoot(0),
                                                       monster.transform,
@@ -430,7 +429,7 @@ public class GameStateLevel : GameState, IGridSelectorHandler, IInventoryViewDat
                     int monsterLife = 1;
                     int monsterRest = (int)((_content.monsterLifeWeigth2 * 1.0f) / (lifeWeigth * 1.0f) * remainingLife);
                     monsterLife += monsterRest;
-                    remainingLifeCopy -= monsterLife;
+                    unassignedLife -= monsterLife;
 
                     _monsters.Add(new MonsterInstance(_monsterBox.GetMonsterRoot(1),
                                                       monster2.transform,
@@ -453,7 +452,7 @@ public class GameStateLevel : GameState, IGridSelectorHandler, IInventoryViewDat
                     int monsterLife = 1;
                     int monsterRest = (int)((_content.monsterLifeWeigth3 * 1.0f) / (lifeWeigth * 1.0f) * remainingLife);
                     monsterLife += monsterRest;
-                    remainingLifeCopy -= monsterLife;
+                    unassignedLife -= monsterLife;
 
                     _monsters.Add(new MonsterInstance(_monsterBox.GetMonsterRoot(2),
                                                       monster3.transform,
@@ -467,7 +466,7 @@ public class GameStateLevel : GameState, IGridSelectorHandler, IInventoryViewDat
                 // the remainder and the total always equals the line count. Example: 10 lines,
                 // weights 1,1,1 give remainingLife 7 and shares of 1 + 2 each, so 9 are assigned
                 // and monster 0 gets the one that is left, ending at 4.
-                _monsters[0].maxLife += remainingLifeCopy;
+                _monsters[0].maxLife += unassignedLife;
                 _monsters[0].currentLife = _monsters[0].maxLife;
 
                 RefreshMonstersScaleAndColor();
@@ -507,10 +506,10 @@ public class GameStateLevel : GameState, IGridSelectorHandler, IInventoryViewDat
                     Color newColor = Color.white;
                     // Each image keeps its current alpha when it is lower, so monsters that are
                     // already faded out stay invisible after they are recolored.
-                    float alpha = Mathf.Min(((Graphic)img).color.a, newColor.a);
+                    float alpha = Mathf.Min(img.color.a, newColor.a);
                     newColor = new Color(newColor.r, newColor.g, newColor.b, alpha);
 
-                    ((Graphic)img).color = newColor;
+                    img.color = newColor;
                 }
                 ListPool.Dispose(imgList);
             }
@@ -526,10 +525,10 @@ public class GameStateLevel : GameState, IGridSelectorHandler, IInventoryViewDat
                 foreach (UnityEngine.UI.Image img in imgList)
                 {
                     Color newColor = cvarList.backgroundMonstersColor;
-                    float alpha = Mathf.Min(((Graphic)img).color.a, newColor.a);
+                    float alpha = Mathf.Min(img.color.a, newColor.a);
                     newColor = new Color(newColor.r, newColor.g, newColor.b, alpha);
 
-                    ((Graphic)img).color = newColor;
+                    img.color = newColor;
                 }
                 ListPool.Dispose(imgList);
             }
@@ -666,7 +665,7 @@ public class GameStateLevel : GameState, IGridSelectorHandler, IInventoryViewDat
 
         Game.models.RegisterUnique(_model);
 
-        Save save = SingletonBehaviour<Game>.Get().save;
+        Save save = Game.Get().save;
 
         Game.models.Find<QuestStateModel>().hasFailed = false;
 
@@ -679,11 +678,11 @@ public class GameStateLevel : GameState, IGridSelectorHandler, IInventoryViewDat
         questReminderView.SetVisible(isQuest);
         if (isQuest)
         {
-            string texts = _levelDescription.quest.ConditionText;
+            string conditionText = _levelDescription.quest.ConditionText;
             bool isTimer = _levelDescription.quest.condition == Quest.Condition.Timer;
 
-            questReminderView.Setup(texts, isTimer);
-            questLooseReminderView.SetText(texts);
+            questReminderView.Setup(conditionText, isTimer);
+            questLooseReminderView.SetText(conditionText);
 
             if (isTimer)
             {
@@ -816,7 +815,7 @@ public class GameStateLevel : GameState, IGridSelectorHandler, IInventoryViewDat
         // Hot repair. Unmute for next scene.
         MusicManager.Get().MuteMusic(false);
 
-        SingletonBehaviour<Game>.Get().save.Write();
+        Game.Get().save.Write();
     }
 
     void IncreaseChestPenalty()
@@ -1210,7 +1209,7 @@ public class GameStateLevel : GameState, IGridSelectorHandler, IInventoryViewDat
                 playerLifeView.SetGold(_game.save.Gold);
 
                 // The gold-loss timeline freezes input straight away and unfreezes it 0.6 s later.
-                SingletonBehaviour<Game>.Get().taskRunner.Run(_goldLossPause);
+                Game.Get().taskRunner.Run(_goldLossPause);
 
                 TORVAVIO.EventDispatcher.@global.Send(new EventGoldLost(_game.save.Gold, penality));
 
@@ -1927,8 +1926,7 @@ public class GameStateLevel : GameState, IGridSelectorHandler, IInventoryViewDat
                 _game.save.SetInventory(_inventory);
                 inventoryFullFeedback.gameObject.SetActive(_inventory.IsFull);
 
-                ItemID itemId = _itemInUse;
-                switch (itemId)
+                switch (_itemInUse)
                 {
                     case ItemID.Fire:
                         {
@@ -2157,8 +2155,7 @@ public class GameStateLevel : GameState, IGridSelectorHandler, IInventoryViewDat
 
         _isMonsterFrozen = freeze;
 
-        FreezeMonsterEvent e = new FreezeMonsterEvent(freeze);
-        TORVAVIO.EventDispatcher.@global.Send(e);
+        TORVAVIO.EventDispatcher.@global.Send(new FreezeMonsterEvent(freeze));
 
         foreach (Animator animator in _monsterAnimatorList)
         {

@@ -319,20 +319,17 @@ public class GameStateMap : GameState
             switch (wp.typeID)
             {
                 case WaypointTypeID.Level:
-                    string t1 = LocalizationManager.GetTranslation(GO_BUTTON_TEXT_ID);
-                    viewUI.SetWaypointSelectText(t1);
+                    viewUI.SetWaypointSelectText(LocalizationManager.GetTranslation(GO_BUTTON_TEXT_ID));
                     viewUI.ShowWaypointSelectButton(true);
                     break;
 
                 case WaypointTypeID.Shop:
-                    string t2 = LocalizationManager.GetTranslation(GO_BUTTON_TEXT_ID);
-                    viewUI.SetWaypointSelectText(t2);
+                    viewUI.SetWaypointSelectText(LocalizationManager.GetTranslation(GO_BUTTON_TEXT_ID));
                     viewUI.ShowWaypointSelectButton(true);
                     break;
 
                 case WaypointTypeID.Teleporter:
-                    string t3 = LocalizationManager.GetTranslation(GO_BUTTON_TEXT_ID);
-                    viewUI.SetWaypointSelectText(t3);
+                    viewUI.SetWaypointSelectText(LocalizationManager.GetTranslation(GO_BUTTON_TEXT_ID));
                     viewUI.ShowWaypointSelectButton(true);
                     break;
             }
@@ -360,8 +357,7 @@ public class GameStateMap : GameState
             if (wp.typeID == WaypointTypeID.Level || wp.typeID == WaypointTypeID.Shop ||
                 wp.typeID == WaypointTypeID.Teleporter)
             {
-                string levelName = wp.levelName;
-                Save.LevelSave save = _game.save.GetLevel(levelName);
+                Save.LevelSave save = _game.save.GetLevel(wp.levelName);
                 // A missing save entry counts as not done.
                 bool done = save != null && save.done;
                 links.Walkable = done || prevLevelUnlocked;
@@ -934,8 +930,7 @@ public class GameStateMap : GameState
                     int idx = view._waypointsTeleporters.IndexOf(view.ActiveWaypoint);
                     popupTeleport.Select(idx);
 
-                    string t1 = LocalizationManager.GetTranslation(GO_BUTTON_TEXT_ID);
-                    viewUI.SetWaypointSelectText(t1);
+                    viewUI.SetWaypointSelectText(LocalizationManager.GetTranslation(GO_BUTTON_TEXT_ID));
                     break;
 
                 case State.Shop:
@@ -946,8 +941,7 @@ public class GameStateMap : GameState
                     viewUI.SetButtonsVisible(false);
                     _game.taskRunner.Run(animMapToShop);
 
-                    string t2 = LocalizationManager.GetTranslation(GO_BUTTON_TEXT_ID);
-                    viewUI.SetWaypointSelectText(t2);
+                    viewUI.SetWaypointSelectText(LocalizationManager.GetTranslation(GO_BUTTON_TEXT_ID));
                     break;
 
                 case State.QuestIntro:

@@ -14,7 +14,7 @@ public static class GridDataLoader {
         var pixels = levelTexture.GetPixels();
         for (int iy = 0; iy < grid.height; iy++) {
             for (int ix = 0; ix < grid.width; ix++) {
-                var color = pixels[iy * grid.width + (ix % grid.width)];
+                var color = pixels[iy * grid.width + ix];
                 bool isBlack = color.r < 0.5f;
                 grid.cells[ix, iy] = isBlack;
             }

@@ -29,8 +29,7 @@ public class GridSelectorView : MonoBehaviour
     /// </summary>
     public void Select(int x, int y)
     {
-        var pos = gridView.GetCellCenter(x, y);
-        _tr.anchoredPosition = pos;
+        _tr.anchoredPosition = gridView.GetCellCenter(x, y);
         SelectedCell = new Vector2Int(x, y);
     }
     public void Show()

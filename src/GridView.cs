@@ -598,8 +598,8 @@ public class GridView : View, IGridView
 
         // Numbers are sized from the cell size, not from the side sizes, so their spacing is the
         // same on both sides.
-        float parentSize = GetCellSize() * 0.7f;
-        float spacing = parentSize * 0.1f;
+        float numberSize = GetCellSize() * 0.7f;
+        float spacing = numberSize * 0.1f;
         int amount = groupSizes.Count;
         int last = amount - 1;
         for (int i = 0; i < amount; i++)
@@ -610,24 +610,22 @@ public class GridView : View, IGridView
             parent.AddGroupText(instance);
             instance.Set(value.ToString());
             RectTransform tr = instance.GetComponent<RectTransform>();
-            tr.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, parentSize);
-            tr.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, parentSize);
+            tr.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, numberSize);
+            tr.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, numberSize);
 
             if (isVertical)
             {
-                float sizeScreen = topSideSize;
-                float distance = GetItemDistance(i, parentSize, spacing, numberTextOffset) - sizeScreen * 0.5f;
+                float distance = GetItemDistance(i, numberSize, spacing, numberTextOffset) - topSideSize * 0.5f;
                 tr.localPosition = new Vector3(0, distance, 0);
             }
             else
             {
-                float sizeScreen = leftSideSize;
-                float distance = GetItemDistance(last - i, parentSize, spacing, numberTextOffset) - sizeScreen * 0.5f;
+                float distance = GetItemDistance(last - i, numberSize, spacing, numberTextOffset) - leftSideSize * 0.5f;
                 tr.localPosition = new Vector3(-distance, 0, 0);
             }
         }
 
-        float thumbnailSize = parentSize * 1.5f;
+        float thumbnailSize = numberSize * 1.5f;
         var thumbnailGo = new GameObject("ItemPictogram");
         thumbnailGo.AddComponent<RectTransform>();
         var thumbnail = thumbnailGo.AddComponent<ItemThumbnail>();
@@ -641,15 +639,13 @@ public class GridView : View, IGridView
 
         if (isVertical)
         {
-            float sizeScreen = topSideSize;
             // Index amount places the thumbnail one slot beyond the last number.
-            float distance = GetItemDistance(amount, parentSize, spacing, numberTextOffset) - sizeScreen * 0.5f;
+            float distance = GetItemDistance(amount, numberSize, spacing, numberTextOffset) - topSideSize * 0.5f;
             thumbnailTr.localPosition = new Vector3(0, distance, 0);
         }
         else
         {
-            float sizeScreen = leftSideSize;
-            float distance = GetItemDistance(amount, parentSize, spacing, numberTextOffset) - sizeScreen * 0.5f;
+            float distance = GetItemDistance(amount, numberSize, spacing, numberTextOffset) - leftSideSize * 0.5f;
             thumbnailTr.localPosition = new Vector3(-distance, 0, 0);
         }
 
@@ -699,9 +695,7 @@ public class GridView : View, IGridView
     }
     void UpdateSelectionFX(){
 
-        var selectionType = _selectionType;
-
-        switch(selectionType)
+        switch(_selectionType)
         {
             case GridSelectionTypeID.Default:
                 ClearFXZone();

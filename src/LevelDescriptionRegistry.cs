@@ -25,7 +25,6 @@ public class LevelDescriptionRegistry : ScriptableObject {
         // As the game won't have a lot of levels, this work fine.
         var key = levelName.ToLower();
         // An unknown name throws KeyNotFoundException.
-        var description = _descriptionMap[key];
-        return description;
+        return _descriptionMap[key];
     }
 }

@@ -57,7 +57,7 @@ public class AsyncCacheLoader<T> : ILoader<T> where T : class
         var rr = GetResourceRequest(path);
         if(rr != null)
         {
-            return rr.isDone ? true : false;
+            return rr.isDone;
         }
         return false;
     }

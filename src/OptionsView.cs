@@ -52,8 +52,7 @@ public class OptionsView : View
         // directly as the language index.
         foreach (var lang in LocalizationManager.GetAllLanguages())
         {
-            var name = LocUtils.LanguageNameFromEnglish(lang);
-            _langListModel.Add(name);
+            _langListModel.Add(LocUtils.LanguageNameFromEnglish(lang));
         }
 
         _langListController = new UIListValueController();
@@ -167,8 +166,7 @@ public class OptionsView : View
 
     public void Back()
     {
-        var options = Game.Get().options;    
-        options.Save();
+        Game.Get().options.Save();
         SetVisible(false);
         // The parent may be absent when the screen is opened directly.
         _parent?.ChildFinished(this);

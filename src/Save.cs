@@ -47,7 +47,7 @@ public class Save {
     /// Starts with five slots; reads and writes always copy the list.
     /// </summary>
     [SerializeField]
-    InventoryList items = new InventoryList(5);
+    InventoryList items = new InventoryList(Constants.INVENTORY_CAPACITY);
     public int numMaxLifeItems = 0;
     [SerializeField]
     List<ItemID> rewards = new List<ItemID>(); // When gained from the reward in levels/monsters

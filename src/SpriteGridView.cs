@@ -380,16 +380,16 @@ public class SpriteGridView : View, IGridView
         // Left Sides
         for( int y = 0; y < nVerticalCell; y++ )
         {
-            float height = _leftSideSize;
-            float heightHalf = 0.5f * height;
+            float width = _leftSideSize;
+            float widthHalf = 0.5f * width;
             // Clue strips sit just outside the grid: left strips centred half their width left of
             // the grid, top strips half their height above it.
-            Vector3 localPosition = botLeftLocalPos + new Vector3( -heightHalf, cellSizeHalf + y * cellSize );
+            Vector3 localPosition = botLeftLocalPos + new Vector3( -widthHalf, cellSizeHalf + y * cellSize );
 
             var item = Instantiate( leftSidePrefab, rootSides );
             var renderer = item.GetComponent<SpriteRenderer>();
             renderer.drawMode = SpriteDrawMode.Tiled;
-            renderer.size = new Vector2( height, cellSize );
+            renderer.size = new Vector2( width, cellSize );
             renderer.sortingOrder = -1;
             item.transform.localScale = Vector3.one;
             item.transform.position = localPosition;
@@ -494,8 +494,7 @@ public class SpriteGridView : View, IGridView
 
         for( int i = 0; i < count; i++ )
         {
-            Range range = groupSizes[i];
-            int groupSize = range.Count;
+            int groupSize = groupSizes[i].Count;
 
             var numberText = Instantiate( numberTextPrefab, parent.transform );
             parent.AddGroupText( numberText );

@@ -13,8 +13,8 @@ public class SpriteShineFX : MonoBehaviour {
         _renderer   = GetComponent<SpriteRenderer>();
         _image      = GetComponent<Image>();
 
-        var sprite   = (Sprite)null;
-        var mat      = (Material)null;
+        Sprite sprite   = null;
+        Material mat      = null;
         
         if (_renderer != null) {
             sprite  = _renderer.sprite;

@@ -31,8 +31,7 @@ public class Task_FadeScreenQuad : ITask
         float ratio = time / duration;
         ratio = Mathf.Clamp(ratio, 0, 1);
 
-        var res = Mathf.Lerp(from, to, ratio);
-        QuadFade.Get().SetBlendRatio(res);
+        QuadFade.Get().SetBlendRatio(Mathf.Lerp(from, to, ratio));
 
         // Finishes on the frame the elapsed time reaches the duration; the last value set is
         // always "to".

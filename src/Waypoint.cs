@@ -124,7 +124,7 @@ public class Waypoint : MonoBehaviour
             // Grid size is read from the thumbnail's pixel rect, so a 20x15 picture must be
             // exactly 20 by 15 pixels. Any size other than the five handled below activates no
             // bubble.
-            _gridSize = new Vector2Int((int)Mathf.RoundToInt(_sprite.rect.width), (int)Mathf.RoundToInt(_sprite.rect.height));
+            _gridSize = new Vector2Int(Mathf.RoundToInt(_sprite.rect.width), Mathf.RoundToInt(_sprite.rect.height));
         }
 	
         if (typeID == WaypointTypeID.Level)
